@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Drawing;
+using MivaDex.StarIOExtension;
+
+/// <summary>
+/// Appends page-mode and positioning commands to a shared byte list; every method only appends, and
+/// the Stub variants append nothing so a caller can pick a no-op for printers lacking the command.
+/// </summary>
+internal class RasterImageCommands
+{
+    public static void AppendRasterImage(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    {
+        Dictionary<BitmapConverterRotation, byte> rotationParam = new Dictionary<BitmapConverterRotation, byte>()
+        {
+            {BitmapConverterRotation.Normal,    (byte)'0'}, 
+            {BitmapConverterRotation.Left90,    (byte)'1'},
+            {BitmapConverterRotation.Rotate180, (byte)'2'},
+            {BitmapConverterRotation.Right90,   (byte)'3'}
+        };
+
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x30 });
+        // Rotation is sent as an ASCII digit, not a binary value; an enum value missing from the
+        // table throws KeyNotFoundException before anything else is appended.
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x32, rotationParam[rotation] });
+
+        // Each 16-bit field is split low byte first, e.g. X = 300 gives xL = 44, xH = 1. Values
+        // above 65535 or below zero do not fit the two bytes and are not range-checked here.
+        byte xL = (byte)(recArea.X % (0x0100));
+        byte xH = (byte)(recArea.X / (0x0100));
+        byte yL = (byte)(recArea.Y % (0x0100));
+        byte yH = (byte)(recArea.Y / (0x0100));
+
+        byte wL = (byte)(recArea.Width % (0x0100));
+        byte wH = (byte)(recArea.Width / (0x0100));
+        byte hL = (byte)(recArea.Height % (0x0100));
+        byte hH = (byte)(recArea.Height / (0x0100));
+
+        // The area follows the rotation setting in the same sequence, so the order of these
+        // appends is kept as is.
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x33, xL, xH, yL, yH, wL, wH, hL, hH });
+    }
+
+    public static void AppendRasterImageStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    {
+    }
+
+    public static void AppendRasterImageLegacy(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    {
+        Dictionary<BitmapConverterRotation, byte> rotationParam = new Dictionary<BitmapConverterRotation, byte>()
+        {
+            {BitmapConverterRotation.Normal,    (byte)'0'}, 
+            {BitmapConverterRotation.Left90,    (byte)'1'},
+            {BitmapConverterRotation.Rotate180, (byte)'2'},
+            {BitmapConverterRotation.Right90,   (byte)'3'}
+        };
+
+        // Same area and rotation as AppendRasterImage, using the shorter command form; the byte
+        // order of the area parameters matches.
+        commands.AddRange(new byte[] { 0x1b, 0x4c });
+        commands.AddRange(new byte[] { 0x1b, 0x54, rotationParam[rotation] });
+
+        byte xL = (byte)(recArea.X % (0x0100));
+        byte xH = (byte)(recArea.X / (0x0100));
+        byte yL = (byte)(recArea.Y % (0x0100));
+        byte yH = (byte)(recArea.Y / (0x0100));
+
+        byte wL = (byte)(recArea.Width % (0x0100));
+        byte wH = (byte)(recArea.Width / (0x0100));
+        byte hL = (byte)(recArea.Height % (0x0100));
+        byte hH = (byte)(recArea.Height / (0x0100));
+
+        commands.AddRange(new byte[] { 0x1b, 0x57, xL, xH, yL, yH, wL, wH, hL, hH });
+    }
+
+    public static void AppendRasterImageLegacyStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    {
+    }
+}
+
+internal class PaperCommands
+{
+    public static void AppendPaperSetting(List<byte> commands)
+    {
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x37 });
+    }
+
+    public static void AppendPaperSettingStub(List<byte> commands)
+    {
+    }
+
+    public static void AppendPaperFeed(List<byte> commands)
+    {
+        commands.Add(0x0c);
+    }
+
+    public static void AppendPaperFeedStub(List<byte> commands)
+    {
+    }
+}
+
+internal class PositionCommands
+{
+    public static void AppendAbsolutePosition(List<byte> commands, int printerDotNumberOfHead)
+    {
+        // Dot number split low byte first, e.g. 600 gives 88 and 2.
+        byte dotNumL = (byte)(printerDotNumberOfHead % (0x0100));
+        byte dotNumH = (byte)(printerDotNumberOfHead / (0x0100));
+
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x34, dotNumL, dotNumH });
+    }
+
+    public static void AppendAbsolutePositionStub(List<byte> commands, int printerDotNumberOfHead)
+    {
+    }
+
+    public static void AppendRelativePosition(List<byte> commands, int printerDotNumberOfHead)
+    {
+        byte dotNumL = (byte)(printerDotNumberOfHead % (0x0100));
+        byte dotNumH = (byte)(printerDotNumberOfHead / (0x0100));
+
+        commands.AddRange(new byte[] { 0x1d, 0x24, dotNumL, dotNumH });
+    }
+
+    public static void AppendRelativePositionStub(List<byte> commands, int printerDotNumberOfHead)
+    {
+    }
+}
