@@ -70,7 +70,7 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     }
     override public void AppendUnitFeed(int n)
     {
-        UnitFeedWriter.d(this.CommandBytes, n);
+        UnitFeedWriter.AppendUnitFeedAlternate(this.CommandBytes, n);
     }
   
     // Format //
@@ -96,7 +96,7 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     }
     override public void AppendUnderLine(bool enable)
     {
-        UnderlineWriter.d(this.CommandBytes, enable);
+        UnderlineWriter.AppendUnderLine(this.CommandBytes, enable);
     }
 
     // logo //
@@ -211,7 +211,7 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     // top margin //
     public override void AppendTopMargin(int n)
     {
-        TopMarginWriter.d(this.CommandBytes, n);
+        TopMarginWriter.AppendTopMarginNone(this.CommandBytes, n);
     }
 
     // printable area //

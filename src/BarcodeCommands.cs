@@ -205,7 +205,7 @@ internal class BarcodeCommands
 
 		// Height is not clamped on this path because each row is emitted by a loop. A height of 0
 		// or below emits no barcode rows.
-		BarcodeBase barcode = BarcodeBase.a(symbology, printableWidth);
+		BarcodeBase barcode = BarcodeBase.Create(symbology, printableWidth);
 
 		BarcodeCommands.AppendBarcodeImage(commands, data, symbology, width, height, printableWidth, barcode);
 
@@ -266,7 +266,7 @@ internal class BarcodeCommands
 		switch (symbology)
 		{
 			case BarcodeSymbology.Code128:
-				result = Code128Encoder.a(data);
+				result = Code39Barcode.EncodeExtended(data);
 				break;
 
 			case BarcodeSymbology.Code93:
@@ -328,7 +328,7 @@ internal class BarcodeCommands
 			{
 				// Only the mobile ESC/POS path re-encodes Code 128. A null result aborts without
 				// appending anything.
-				data = Code128Encoder.b(data);
+				data = Code128Encoder.EncodeCodeSetB(data);
 				if (data == null) { return; }
 			}
 		}
@@ -357,8 +357,8 @@ internal class BarcodeCommands
 	{
 		// バーコードを印刷するためのデータストリームを作成します。
 
-		barcode.w(data, width);
-		byte[] imageData = barcode.h();
+		barcode.PrepareData(data, width);
+		byte[] imageData = barcode.CreateBarRow();
 		if (imageData == null)	// バーコードデータ作成に失敗
 		{
 			return;
@@ -366,9 +366,9 @@ internal class BarcodeCommands
 
 		// バーコードの縦横ドット数を設定します。
 
-		barcode.j();
+		barcode.RecordSymbolSize();
 
-		int lineLength = barcode.k();
+		int lineLength = barcode.GetLineLength();
 
 		// The same raster row is repeated once per dot of height. The length is sent low byte
 		// first.
@@ -384,7 +384,7 @@ internal class BarcodeCommands
 	{
 		// HRI文字を印刷するためのデータストリームを作成します。
 
-		byte[] hriData = barcode.i();
+		byte[] hriData = barcode.CreateHriImage();
 		if (hriData == null)	// HRI文字作成に失敗
 		{
 			return;
@@ -392,19 +392,19 @@ internal class BarcodeCommands
 
 		// HRI文字の縦横ドット数を設定します。
 
-		int lineLength = barcode.k();
+		int lineLength = barcode.GetLineLength();
 
 
 		// The HRI rows are wrapped in ESC * r Y commands that set '2' before the rows and '8'
 		// after them, so the change applies only around the HRI block.
 		commands.AddRange(new byte[] { ControlCodes.Esc, (byte)0x2a, (byte)'r', (byte)'Y', (byte)'2', ControlCodes.Nul });
 
-		for (int row = 0; row < BarcodeBase.du; row++)
+		for (int row = 0; row < BarcodeBase.HriLineCount; row++)
 		{
 			commands.AddRange(new byte[] { 98, (byte)(lineLength % 256), (byte)(lineLength / 256) });
 			// Each row takes its own lineLength slice of the HRI bitmap. If the data is shorter
-			// than du rows, the later rows come out short or empty while their header still states
-			// lineLength.
+			// than HriLineCount rows, the later rows come out short or empty while their header
+			// still states lineLength.
 			commands.AddRange(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(hriData, row * lineLength), lineLength))); // b nL nH d1 d2 ... dk
 		}
 

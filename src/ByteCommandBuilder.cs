@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MivaDex.StarIOExtension;
 
-internal class ByteCommandBuilder : CommandBuilderBase2
+public class ByteCommandBuilder : CommandBuilderBase2
 {
     private List<byte> mList;
 

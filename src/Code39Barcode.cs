@@ -125,7 +125,7 @@ internal class Code39Barcode : BarcodeBase
     {
     }
 
-    internal override void Encode(byte[] data, MivaDex.StarIOExtension.BarcodeWidth width)
+    internal override void PrepareData(byte[] data, MivaDex.StarIOExtension.BarcodeWidth width)
     {
         this.EncodeBars(data, width, false);
     }

@@ -837,7 +837,7 @@ internal class Code93Encoder : BarcodeBase
 	internal override void PrepareData(byte[] data, BarcodeWidth width)
 	{
 		// The third argument is fixed to false for this symbology.
-		this.b(data, width, false);
+		this.EncodeBars(data, width, false);
 	}
 
 	/////////////////////////////////////////////////////////////////////
@@ -878,7 +878,7 @@ internal class Code93Encoder : BarcodeBase
 	/// Concatenates the 9-module patterns, then adds one trailing dark module as the termination
 	/// bar after the stop symbol. Returns null on the first symbol value outside 0..47.
 	/// </summary>
-	protected override string BuildPatternString(byte[] codes)
+	protected override string BuildPattern(byte[] codes)
 	{
 		StringBuilder sb = new StringBuilder();
 
@@ -903,7 +903,7 @@ internal class Code93Encoder : BarcodeBase
 	/// Wraps the codes with a 0x80 marker at each end, so the result is always two entries longer
 	/// than the input. For example, 3 codes give 5 values.
 	/// </summary>
-	protected override int[] ToWidthArray(byte[] codes)
+	protected override int[] GetBarLengths(byte[] codes)
 	{
 		int[] values = new int[codes.Length + 2];
 
@@ -919,7 +919,7 @@ internal class Code93Encoder : BarcodeBase
 
 	protected override int GetWidthRatio(BarcodeWidth width)
 	{
-		return this.d(width, Code93Encoder.WidthRatios);
+		return this.LookupWidth(width, Code93Encoder.WidthRatios);
 	}
 
 	/////////////////////////////////////////////////////////////////////

@@ -1,6 +1,6 @@
 using MivaDex.StarIOExtension;
 
-internal class ConnectionStatusParser : IPeripheralConnectParser, IPeripheralCommandParser
+public class ConnectionStatusParser : IPeripheralConnectParser, IPeripheralCommandParser
 {
     public ConnectionStatusParser()
     {

@@ -1,6 +1,6 @@
 using MivaDex.StarIOExtension;
 
-internal class DataBlockParser : CommandParserBase, IPeripheralCommandParser
+public class DataBlockParser : CommandParserBase, IPeripheralCommandParser
 {
     protected static readonly int HeaderLength = 6;
     private byte[] mResponse;

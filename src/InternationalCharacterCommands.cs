@@ -66,8 +66,8 @@ internal class InternationalCharacterCommands
 	}
 
 	/// <summary>
-	/// Smaller table: Denmark, Spain2, Latin America, Korea, Ireland, India and Legal all send 0,
-	/// the USA code.
+	/// Smaller table: Spain2, Latin America, Korea, Ireland, India and Legal all send 0, the USA
+	/// code.
 	/// </summary>
 	public static void AppendInternationalTypeCompact(List<byte> list, InternationalType type)
 	{
@@ -77,7 +77,7 @@ internal class InternationalCharacterCommands
 			{ InternationalType.France,      1 },
 			{ InternationalType.Germany,     2 },
 			{ InternationalType.UK,          3 },
-			{ InternationalType.Denmark,     0 },
+			{ InternationalType.Denmark,     4 },
 			{ InternationalType.Sweden,      5 },
 			{ InternationalType.Italy,       6 },
 			{ InternationalType.Spain,       7 },

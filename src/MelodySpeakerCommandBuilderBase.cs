@@ -9,6 +9,24 @@ internal abstract partial class MelodySpeakerCommandBuilderBase : IMelodySpeaker
 
     protected abstract int MaxVolume { get; }
 
+    protected abstract int StorageAreaOneCode { get; }
+
+    protected abstract int StorageAreaTwoCode { get; }
+
+    /// <summary>
+    /// The model values that ResolveVolume gives for SoundSetting.VolumeOff (silence) and
+    /// SoundSetting.VolumeMin.
+    /// </summary>
+    protected int MyVolumeOff
+    {
+        get { return 0; }
+    }
+
+    protected int MyVolumeMin
+    {
+        get { return 1; }
+    }
+
     public abstract void AppendSound(SoundSetting setting);
 
     public abstract void AppendSoundData(byte[] data, SoundSetting setting);

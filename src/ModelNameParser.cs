@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using MivaDex.StarIOExtension;
 
-internal class ModelNameParser : IPeripheralConnectParser, IPeripheralCommandParser
+public class ModelNameParser : IPeripheralConnectParser, IPeripheralCommandParser
 {
 	private static readonly string mMdlNameLabel = "Mdl=";
 	private static readonly string mMdlCodeMcs10 = "MCS10";

@@ -1,7 +1,7 @@
 using System;
 using MivaDex.StarIOExtension;
 
-internal class PayloadParser : DataBlockParser
+public class PayloadParser : DataBlockParser
 {
     public PayloadParser() : base() { }
 

@@ -121,9 +121,8 @@ internal class RasterEncoder
 
     public static void EncodeBitmapRows24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
     {
-        // bw.f is called with the same bounds as Clamp.
-        positionX = bw.f(positionX, 0, 1024);
-        int width = bw.f(bitmap.Width, 0, 1024);
+        positionX = Clamp(positionX, 0, 1024);
+        int width = Clamp(bitmap.Width, 0, 1024);
         int height = bitmap.Height;
         int skippedLines = 0;
         int row = 0;
@@ -546,8 +545,10 @@ internal class RasterEncoder
             if (!printable)
             {
                 // When row 0 is blank, lines becomes 0. The caller then sees -1 only if no earlier
-                // row set lastByte.
+                // row set lastByte. The blank row's bytes are taken back out of the block; the
+                // caller feeds that row as a skipped line.
                 lines = line;
+                length -= (width + 7) / 8;
                 skipBlankLine = printable;
                 break;
             }
@@ -1341,7 +1342,7 @@ internal class RasterEncoder
 
     private static void FlushBandFeed(List<byte> commandBuffer, ref int count)
     {
-        AddFeedCommands(commandBuffer, count, 51);  // '3'
+        AddFeedCommands(commandBuffer, count, 74); // 'J'
         count = 0;
     }
 

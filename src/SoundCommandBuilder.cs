@@ -72,7 +72,7 @@ internal class SoundCommandBuilder : MelodySpeakerCommandBuilderBase
 		}
 		else
 		{
-			new InvalidOperationException();
+			throw new InvalidOperationException();
 		}
 	}
 

@@ -70,7 +70,7 @@ internal class StandardCommandBuilder : CommandBuilderBase
     }
     override public void AppendUnitFeed(int n)
     {
-        UnitFeedWriter.c(this.CommandBytes, n);
+        UnitFeedWriter.AppendUnitFeedAlternate(this.CommandBytes, n);
     }
   
     // Format //
@@ -96,7 +96,7 @@ internal class StandardCommandBuilder : CommandBuilderBase
     }
     override public void AppendUnderLine(bool enable)
     {
-        UnderlineWriter.c(this.CommandBytes, enable);
+        UnderlineWriter.AppendUnderLine(this.CommandBytes, enable);
     }
 
     // logo //
@@ -224,7 +224,7 @@ internal class StandardCommandBuilder : CommandBuilderBase
     // top margin //
     public override void AppendTopMargin(int n)
     {
-        TopMarginWriter.d(this.CommandBytes, n);
+        TopMarginWriter.AppendTopMarginNone(this.CommandBytes, n);
     }
 
     // printable area //

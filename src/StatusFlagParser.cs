@@ -1,6 +1,6 @@
 using MivaDex.StarIOExtension;
 
-internal class StatusFlagParser : IPeripheralConnectParser, IPeripheralCommandParser
+public class StatusFlagParser : IPeripheralConnectParser, IPeripheralCommandParser
 {
     public StatusFlagParser()
     {

@@ -60,15 +60,15 @@ internal class WaveFileParser
 
         // フォーマットタイプ取得
         int formatTypeInt = BitConverter.ToInt16(data.Skip(index).Take(2).ToArray(), 0);
-        fileData.FormatType = GetFormatType(formatTypeInt);
+        fileData.FormatID = GetFormatType(formatTypeInt);
         index += 2;
 
         // チャンネル数取得
-        fileData.ChannelCount = BitConverter.ToInt16(data.Skip(index).Take(2).ToArray(), 0);
+        fileData.Channel = BitConverter.ToInt16(data.Skip(index).Take(2).ToArray(), 0);
         index += 2;
 
         // サンプリング周波数取得
-        fileData.SampleRate = BitConverter.ToInt32(data.Skip(index).Take(4).ToArray(), 0);
+        fileData.SamplesPerSec = BitConverter.ToInt32(data.Skip(index).Take(4).ToArray(), 0);
         index += 4;
 
         // データ速度(バイト/秒)
@@ -80,7 +80,7 @@ internal class WaveFileParser
         index += 2;
 
         // サンプルあたりのビット数
-        fileData.BitPerSample = BitConverter.ToInt16(data.Skip(index).Take(2).ToArray(), 0);
+        fileData.BitsPerSample = BitConverter.ToInt16(data.Skip(index).Take(2).ToArray(), 0);
 
         // Takes the first "DATA" anywhere, in any case, so matching bytes before the real chunk
         // are picked first.
@@ -113,7 +113,7 @@ internal class WaveFileParser
         switch (formatType)
         {
             case 1:
-                wfType = WaveFormatTags.LinerPCM;
+                wfType = WaveFormatTags.LinearPCM;
                 break;
             case 2:
                 wfType = WaveFormatTags.MicorosSoftADPCM;

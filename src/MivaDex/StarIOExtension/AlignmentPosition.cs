@@ -1,0 +1,9 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum AlignmentPosition
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,9 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum BlackMarkType
+    {
+        Invalid,
+        Valid,
+        ValidWithDetection
+    }
+}

@@ -1,0 +1,10 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum CjkUnifiedIdeographFont
+    {
+        Japanese,
+        SimplifiedChinese,
+        TraditionalChinese,
+        Hangul
+    }
+}

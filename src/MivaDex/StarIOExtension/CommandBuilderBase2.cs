@@ -1,0 +1,6 @@
+namespace MivaDex.StarIOExtension
+{
+    public abstract class CommandBuilderBase2
+    {
+    }
+}

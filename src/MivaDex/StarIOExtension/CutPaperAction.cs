@@ -1,0 +1,11 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum CutPaperAction
+    {
+        FullCut,
+        PartialCut,
+        FullCutWithFeed,
+        PartialCutWithFeed,
+        TearOff
+    }
+}

@@ -1,0 +1,20 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum DisplayInternationalType
+    {
+        USA,
+        France,
+        Germany,
+        UK,
+        Denmark,
+        Sweden,
+        Italy,
+        Spain,
+        Japan,
+        Norway,
+        Denmark2,
+        Spain2,
+        LatinAmerica,
+        Korea
+    }
+}

@@ -1,0 +1,11 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum Emulation
+    {
+        StarPRNT,
+        StarPRNTL,
+        StarLine,
+        EscPos,
+        EscPosMobile
+    }
+}

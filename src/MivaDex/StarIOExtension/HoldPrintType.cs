@@ -1,0 +1,9 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum HoldPrintType
+    {
+        Invalid,
+        Valid,
+        Default
+    }
+}

@@ -1,0 +1,10 @@
+namespace MivaDex.StarIOExtension
+{
+    public interface IMelodySpeakerCommandBuilder
+    {
+        byte[] Commands { get; }
+
+        void AppendSound(SoundSetting setting);
+        void AppendSoundData(byte[] data, SoundSetting setting);
+    }
+}

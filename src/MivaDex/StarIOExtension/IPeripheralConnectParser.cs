@@ -1,0 +1,7 @@
+namespace MivaDex.StarIOExtension
+{
+    public interface IPeripheralConnectParser : IPeripheralCommandParser
+    {
+        bool IsConnected { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum InitializationType
+    {
+        Command
+    }
+}

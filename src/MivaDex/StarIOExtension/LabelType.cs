@@ -1,0 +1,9 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum LabelType
+    {
+        Invalid,
+        Valid,
+        ValidWithDetection
+    }
+}

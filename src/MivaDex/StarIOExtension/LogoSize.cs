@@ -1,0 +1,10 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum LogoSize
+    {
+        Normal,
+        DoubleWidth,
+        DoubleHeight,
+        DoubleWidthDoubleHeight
+    }
+}

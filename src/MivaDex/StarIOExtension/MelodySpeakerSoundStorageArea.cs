@@ -1,0 +1,8 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum MelodySpeakerSoundStorageArea
+    {
+        Area1,
+        Area2
+    }
+}

@@ -1,0 +1,9 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum PaperPresentStatusType
+    {
+        Invalid,
+        Valid,
+        Default
+    }
+}

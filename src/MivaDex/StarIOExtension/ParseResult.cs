@@ -1,0 +1,8 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum ParseResult
+    {
+        Invalid,
+        Success
+    }
+}

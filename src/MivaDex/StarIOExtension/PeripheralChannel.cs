@@ -1,0 +1,8 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum PeripheralChannel
+    {
+        No1,
+        No2
+    }
+}

@@ -1,0 +1,10 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum QrCodeLevel
+    {
+        L,
+        M,
+        Q,
+        H
+    }
+}

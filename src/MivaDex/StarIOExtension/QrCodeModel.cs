@@ -1,0 +1,8 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum QrCodeModel
+    {
+        No1,
+        No2
+    }
+}

@@ -1,0 +1,8 @@
+namespace MivaDex.StarIOExtension
+{
+    public enum SoundChannel
+    {
+        No1,
+        No2
+    }
+}
