@@ -39,8 +39,9 @@ internal class BarcodeDataConverter
     }
 
     /// <summary>
-    /// A columns or rows value of 0 leaves that side to ZXing, within the symbology's 1..30 columns
-    /// and 3..90 rows. Returns null when ZXing refuses the data or the size.
+    /// As in the printers' PDF417 size commands, columns sets the symbol's rows (3..90) and rows
+    /// its data columns (1..30). A value of 0 leaves that side to ZXing. Returns null when ZXing
+    /// refuses the data or the size.
     /// </summary>
     public static Bitmap Pdf417(byte[] data, int columns, int rows, Pdf417Level level, int moduleWidth, int moduleHeight)
     {
@@ -62,8 +63,8 @@ internal class BarcodeDataConverter
         // One matrix row per symbol row, so moduleHeight alone sets the row height.
         hints.Add(EncodeHintType.PDF417_ASPECT_RATIO, PDF417AspectRatio.A1);
         hints.Add(EncodeHintType.PDF417_DIMENSIONS, new Dimensions(
-            (columns == 0) ? 1 : columns, (columns == 0) ? 30 : columns,
-            (rows == 0) ? 3 : rows, (rows == 0) ? 90 : rows));
+            (rows == 0) ? 1 : rows, (rows == 0) ? 30 : rows,
+            (columns == 0) ? 3 : columns, (columns == 0) ? 90 : columns));
 
         return Draw(new PDF417Writer(), BarcodeFormat.PDF_417, data, hints, moduleWidth, moduleHeight);
     }

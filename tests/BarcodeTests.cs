@@ -144,16 +144,25 @@ public class BarcodeTests
         Assert.Equal(symbol.Height, RasterLines(commands.ToArray()).Count);
     }
 
-    [Fact]
-    public void DrawsPdf417AsRaster()
+    [Theory]
+    [InlineData(0, 0)]
+    [InlineData(12, 2)]
+    public void DrawsPdf417AsRaster(int columns, int rows)
     {
-        byte[] data = Hex.Bytes("PDF417 test");
-        Assert.Equal("PDF417 test", Decode(BarcodeDataConverter.Pdf417(data, 0, 0, Pdf417Level.ECC2, 3, 3), BarcodeFormat.PDF_417));
-
-        Bitmap symbol = BarcodeDataConverter.Pdf417(data, 3, 0, Pdf417Level.ECC2, 3, 3);
         List<byte> commands = new List<byte>();
-        Pdf417Commands.AppendPdf417Bitmap(commands, data, 3, 0, Pdf417Level.ECC2, 3, 3, 0);
-        Assert.Equal(symbol.Height, RasterLines(commands.ToArray()).Count);
+        Pdf417Commands.AppendPdf417Bitmap(commands, Hex.Bytes("PDF417 sample 123"), columns, rows, Pdf417Level.ECC2, 2, 6, 0);
+
+        List<byte[]> lines = RasterLines(commands.ToArray());
+        Bitmap drawn = new Bitmap(lines[0].Length * 8, lines.Count);
+        for (int y = 0; y < lines.Count; y++)
+        {
+            string bits = Bits(lines[y]);
+            for (int x = 0; x < bits.Length; x++)
+            {
+                drawn.SetPixel(x, y, bits[x] == '1' ? Color.Black : Color.White);
+            }
+        }
+        Assert.Equal("PDF417 sample 123", Decode(drawn, BarcodeFormat.PDF_417));
     }
 
     /// <summary>
