@@ -1,3 +1,4 @@
+using System;
 using MivaDex.StarIOExtension;
 
 public class DataBlockParser : CommandParserBase, IPeripheralCommandParser
@@ -53,7 +54,8 @@ public class DataBlockParser : CommandParserBase, IPeripheralCommandParser
 
     /// <summary>
     /// Scans for the first ESC GS 'B' '2' header whose declared body fits inside size; a header
-    /// whose body runs past size is skipped and the search goes on.
+    /// whose body runs past size is skipped and the search goes on. The body found is copied into
+    /// Data; on failure Data keeps its previous value.
     /// </summary>
     public virtual ParseResult Parse(byte[] buffer, int size)
     {
@@ -71,6 +73,8 @@ public class DataBlockParser : CommandParserBase, IPeripheralCommandParser
                     // Offset points past the header, at the first body byte.
                     Offset = i + HeaderLength;
                     Length = length;
+                    Data = new byte[length];
+                    Array.Copy(buffer, Offset, Data, 0, length);
                     return ParseResult.Success;
                 }
             }

@@ -98,6 +98,8 @@ internal class DisplayCommandBuilder : IDisplayCommandBuilder
         }
 
         DitheredBitmap converter = new DitheredBitmap(convertedBitmap, diffusion, width, false, BitmapConverterRotation.Normal);
+        if (convertedBitmap != bitmap)
+            convertedBitmap.Dispose();
         for (int x = 0; x < width; x++)
         {
             for (int y = 0; y < imageArrayLength; y++)

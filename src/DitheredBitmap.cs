@@ -39,9 +39,11 @@ class DitheredBitmap
             height = (int)(height * scale);
         }
 
-        bitmap = ResizeNearest(bitmap, width, height);
+        using (Bitmap rotated = bitmap)
+            bitmap = ResizeNearest(rotated, width, height);
 
         Pixels = CopyPixels(bitmap);
+        bitmap.Dispose();
         // Height and Width are the unpadded image size; Pixels is 7 larger in each dimension.
         Height = height;
         Width = width;
@@ -70,15 +72,16 @@ class DitheredBitmap
     }
 
     /// <summary>
-    /// Nearest-neighbour sampling keeps hard edges instead of blending pixels into greys. The
-    /// Graphics object is not disposed here.
+    /// Nearest-neighbour sampling keeps hard edges instead of blending pixels into greys.
     /// </summary>
     public static Bitmap ResizeNearest(Bitmap image, int width, int height)
     {
         Bitmap resized = new Bitmap(width, height);
-        Graphics graphics = Graphics.FromImage(resized);
-        graphics.InterpolationMode = InterpolationMode.NearestNeighbor;
-        graphics.DrawImage(image, 0, 0, resized.Width, resized.Height);
+        using (Graphics graphics = Graphics.FromImage(resized))
+        {
+            graphics.InterpolationMode = InterpolationMode.NearestNeighbor;
+            graphics.DrawImage(image, 0, 0, resized.Width, resized.Height);
+        }
         return resized;
     }
 

@@ -12,7 +12,7 @@ public class PayloadParser : DataBlockParser
     {
         ParseResult parseResult = base.Parse(buffer, size);
         if (parseResult != ParseResult.Success) return parseResult;
-        // A zero-length body leaves Data as it was, an empty array for a new parser.
+        // A zero-length body is already an empty Data from the base parse.
         if (Length == 0) return ParseResult.Success;
 
         byte[] response = new byte[Length];

@@ -102,6 +102,7 @@ internal class Pdf417Commands
         // The symbol is converted to raster at Normal rotation regardless of any page rotation;
         // width is passed on to the encoder unchecked.
         DitheredBitmap rasterBitmap = new DitheredBitmap(bitmap, false, -1, true, BitmapConverterRotation.Normal);
+        bitmap.Dispose();
         RasterEncoder.EncodeBitmapRaw(commands, rasterBitmap, width, true);
     }
 

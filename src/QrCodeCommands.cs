@@ -75,6 +75,7 @@ internal class QrCodeCommands
 
         // Converted at Normal rotation; width is passed on to the encoder unchecked.
         DitheredBitmap rasterBitmap = new DitheredBitmap(bitmap, false, -1, true, BitmapConverterRotation.Normal);
+        bitmap.Dispose();
         RasterEncoder.EncodeBitmapRaw(commands, rasterBitmap, width, true);
     }
 

@@ -41,6 +41,10 @@ public class PeripheralReplyTests
         Assert.Equal(ParseResult.Success, parser.Parse(new byte[] { 0x55, 0x1B, 0x1D, 0x42, 0x32, 0x03, 0x00, 0x41, 0x42, 0x43, 0x99 }, 11));
         Assert.Equal("41 42 43", Hex.Of(parser.Data));
 
+        DataBlockParser block = new DataBlockParser();
+        Assert.Equal(ParseResult.Success, block.Parse(new byte[] { 0x1B, 0x1D, 0x42, 0x32, 0x02, 0x00, 0x44, 0x45 }, 8));
+        Assert.Equal("44 45", Hex.Of(block.Data));
+
         Assert.Equal(ParseResult.Invalid, parser.Parse(new byte[] { 0x1B, 0x1D, 0x42, 0x32, 0x05, 0x00, 0x58, 0x59 }, 8));
         Assert.Equal("41 42 43", Hex.Of(parser.Data));
     }
