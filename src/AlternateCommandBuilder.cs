@@ -186,20 +186,20 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     // page mode //
     public override void BeginPageMode(Rectangle rectangle, BitmapConverterRotation rotation)
     {
-        RasterImageCommands.AppendRasterImageLegacy(this.CommandBytes, rectangle, rotation);
+        PageModeCommands.AppendBeginPageModeLegacy(this.CommandBytes, rectangle, rotation);
         _pageMode = true;
     }
 
     public override void EndPageMode()
     {
-        PaperCommands.AppendPaperFeed(this.CommandBytes);
+        PageModeEndCommands.AppendEndPageModeLegacy(this.CommandBytes);
         _pageMode = false;
     }
 
     // Vertical Absolute Position //
     public override void AppendPageModeVerticalAbsolutePosition(int n)
     {
-        PositionCommands.AppendRelativePosition(this.CommandBytes, n);
+        PositionCommands.AppendAbsolutePositionLegacy(this.CommandBytes, n);
     }
 
     // Page Mode Rotation //

@@ -197,7 +197,7 @@ internal class StandardCommandBuilder : CommandBuilderBase
     {
         // The flag is set only after the page-mode header is written, so bitmaps that follow are
         // encoded for page mode.
-        RasterImageCommands.AppendRasterImageLegacy(this.CommandBytes, rectangle, rotation);
+        PageModeCommands.AppendBeginPageModeLegacy(this.CommandBytes, rectangle, rotation);
         _pageMode = true;
     }
 
@@ -205,14 +205,14 @@ internal class StandardCommandBuilder : CommandBuilderBase
     {
         // The flag is cleared together with the closing feed, so later bitmaps go back to the
         // standard encoder.
-        PaperCommands.AppendPaperFeed(this.CommandBytes);
+        PageModeEndCommands.AppendEndPageModeLegacy(this.CommandBytes);
         _pageMode = false;
     }
 
     // Vertical Absolute Position //
     public override void AppendPageModeVerticalAbsolutePosition(int n)
     {
-        PositionCommands.AppendRelativePosition(this.CommandBytes, n);
+        PositionCommands.AppendAbsolutePositionLegacy(this.CommandBytes, n);
     }
 
     // Page Mode Rotation //

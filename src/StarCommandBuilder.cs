@@ -201,7 +201,7 @@ internal class StarCommandBuilder : CommandBuilderBase
 
     public override void BeginPageMode(Rectangle area, BitmapConverterRotation rotation)
     {
-        RasterImageCommands.AppendRasterImage(this.CommandBytes, area, rotation);
+        PageModeCommands.AppendBeginPageMode(this.CommandBytes, area, rotation);
         // Set after the page mode commands are written, so any bitmap appended after this uses the
         // column encoding.
         this.IsPageMode = true;
@@ -209,7 +209,7 @@ internal class StarCommandBuilder : CommandBuilderBase
 
     public override void EndPageMode()
     {
-        PaperCommands.AppendPaperSetting(this.CommandBytes);
+        PageModeEndCommands.AppendEndPageMode(this.CommandBytes);
         // Cleared after the closing commands so later bitmaps go back to the packed encoding.
         this.IsPageMode = false;
     }

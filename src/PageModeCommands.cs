@@ -6,9 +6,9 @@ using MivaDex.StarIOExtension;
 /// Appends page-mode and positioning commands to a shared byte list; every method only appends, and
 /// the Stub variants append nothing so a caller can pick a no-op for printers lacking the command.
 /// </summary>
-internal class RasterImageCommands
+internal class PageModeCommands
 {
-    public static void AppendRasterImage(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    public static void AppendBeginPageMode(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
     {
         Dictionary<BitmapConverterRotation, byte> rotationParam = new Dictionary<BitmapConverterRotation, byte>()
         {
@@ -40,11 +40,11 @@ internal class RasterImageCommands
         commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x33, xL, xH, yL, yH, wL, wH, hL, hH });
     }
 
-    public static void AppendRasterImageStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    public static void AppendBeginPageModeStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
     {
     }
 
-    public static void AppendRasterImageLegacy(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    public static void AppendBeginPageModeLegacy(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
     {
         Dictionary<BitmapConverterRotation, byte> rotationParam = new Dictionary<BitmapConverterRotation, byte>()
         {
@@ -54,7 +54,7 @@ internal class RasterImageCommands
             {BitmapConverterRotation.Right90,   (byte)'3'}
         };
 
-        // Same area and rotation as AppendRasterImage, using the shorter command form; the byte
+        // Same area and rotation as AppendBeginPageMode, using the shorter command form; the byte
         // order of the area parameters matches.
         commands.AddRange(new byte[] { 0x1b, 0x4c });
         commands.AddRange(new byte[] { 0x1b, 0x54, rotationParam[rotation] });
@@ -72,56 +72,56 @@ internal class RasterImageCommands
         commands.AddRange(new byte[] { 0x1b, 0x57, xL, xH, yL, yH, wL, wH, hL, hH });
     }
 
-    public static void AppendRasterImageLegacyStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
+    public static void AppendBeginPageModeLegacyStub(List<byte> commands, Rectangle recArea, BitmapConverterRotation rotation)
     {
     }
 }
 
-internal class PaperCommands
+internal class PageModeEndCommands
 {
-    public static void AppendPaperSetting(List<byte> commands)
+    public static void AppendEndPageMode(List<byte> commands)
     {
         commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x37 });
     }
 
-    public static void AppendPaperSettingStub(List<byte> commands)
+    public static void AppendEndPageModeStub(List<byte> commands)
     {
     }
 
-    public static void AppendPaperFeed(List<byte> commands)
+    public static void AppendEndPageModeLegacy(List<byte> commands)
     {
         commands.Add(0x0c);
     }
 
-    public static void AppendPaperFeedStub(List<byte> commands)
+    public static void AppendEndPageModeLegacyStub(List<byte> commands)
     {
     }
 }
 
 internal class PositionCommands
 {
-    public static void AppendAbsolutePosition(List<byte> commands, int printerDotNumberOfHead)
+    public static void AppendAbsolutePosition(List<byte> commands, int verticalPosition)
     {
-        // Dot number split low byte first, e.g. 600 gives 88 and 2.
-        byte dotNumL = (byte)(printerDotNumberOfHead % (0x0100));
-        byte dotNumH = (byte)(printerDotNumberOfHead / (0x0100));
+        // Position split low byte first, e.g. 600 gives 88 and 2.
+        byte positionL = (byte)(verticalPosition % (0x0100));
+        byte positionH = (byte)(verticalPosition / (0x0100));
 
-        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x34, dotNumL, dotNumH });
+        commands.AddRange(new byte[] { 0x1b, 0x1d, 0x50, 0x34, positionL, positionH });
     }
 
-    public static void AppendAbsolutePositionStub(List<byte> commands, int printerDotNumberOfHead)
+    public static void AppendAbsolutePositionStub(List<byte> commands, int verticalPosition)
     {
     }
 
-    public static void AppendRelativePosition(List<byte> commands, int printerDotNumberOfHead)
+    public static void AppendAbsolutePositionLegacy(List<byte> commands, int verticalPosition)
     {
-        byte dotNumL = (byte)(printerDotNumberOfHead % (0x0100));
-        byte dotNumH = (byte)(printerDotNumberOfHead / (0x0100));
+        byte positionL = (byte)(verticalPosition % (0x0100));
+        byte positionH = (byte)(verticalPosition / (0x0100));
 
-        commands.AddRange(new byte[] { 0x1d, 0x24, dotNumL, dotNumH });
+        commands.AddRange(new byte[] { 0x1d, 0x24, positionL, positionH });
     }
 
-    public static void AppendRelativePositionStub(List<byte> commands, int printerDotNumberOfHead)
+    public static void AppendAbsolutePositionLegacyStub(List<byte> commands, int verticalPosition)
     {
     }
 }
