@@ -110,7 +110,7 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     // position //
     override public void AppendAbsolutePosition(int n)
     {
-        PrintAreaCommands.AppendLegacyPrintWidth(this.CommandBytes, n);
+        AbsolutePositionCommands.AppendLegacyAbsolutePosition(this.CommandBytes, n);
     }
     override public void AppendAlignment(AlignmentPosition position)
     {
@@ -118,7 +118,7 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     }
     override public void AppendHorizontalTabPosition(int[] position)
     {
-        TabPositionCommands.AppendTabPositionsUnused(this.CommandBytes, position);
+        TabPositionCommands.AppendTabPositionsNone(this.CommandBytes, position);
     }
     
     // cut //

@@ -9,7 +9,7 @@ internal class CjkFontCommands
 {
 	public static void AppendFontSelection(List<byte> list, params CjkUnifiedIdeographFont[] font)
 	{
-		byte[] result = GetResult(font);
+		byte[] result = GetFontCodes(font);
 		// The command always carries exactly four font bytes after its fixed header.
 		list.AddRange(new byte[] { ControlCodes.Esc, ControlCodes.Gs, (byte)')', (byte)'U', 0x05, 0x00, (byte)'A' });
 		list.AddRange(result);
@@ -27,7 +27,7 @@ internal class CjkFontCommands
 	{
 	}
 
-	private static byte[] GetResult(params CjkUnifiedIdeographFont[] font)
+	private static byte[] GetFontCodes(params CjkUnifiedIdeographFont[] font)
 	{
 		var fontCodeMap = new Dictionary<CjkUnifiedIdeographFont, byte>
 		{

@@ -7,7 +7,7 @@ internal class InvertCommands
     /// <summary>
     /// One command byte per state: '4' for enable, '5' for disable.
     /// </summary>
-    public static void WriteItalic(List<byte> buf, bool enable)
+    public static void WriteInvertFlag(List<byte> buf, bool enable)
     {
         Dictionary<bool, byte> dict = new Dictionary<bool, byte>() {
             { false , (byte)'5' },
@@ -16,7 +16,7 @@ internal class InvertCommands
         
         buf.AddRange(new byte[] { ControlCodes.Esc,dict[enable] });
     }
-    public static void WriteItalicEmpty(List<byte> buf, bool enable)
+    public static void WriteInvertEmpty(List<byte> buf, bool enable)
     {
     }
     public static void WriteInvert(List<byte> buf, bool enable)

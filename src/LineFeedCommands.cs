@@ -18,7 +18,7 @@ internal class LineFeedCommands
     /// <summary>
     /// n is clamped to 0..127, and a value of 0 after clamping writes nothing at all.
     /// </summary>
-    public static void WriteJustification(List<byte> buf, int n)
+    public static void WriteLineFeedCount(List<byte> buf, int n)
     {
         if (n < 0)
         {

@@ -25,17 +25,17 @@ internal class LogoCommands
 
         buf.AddRange(new byte[]{ControlCodes.Esc , ControlCodes.Fs,(byte)'p',(byte)n , sizeDict[size] });
     }
-    public static void WriteLogoDefine(List<byte> buf, LogoSize size, int n)
+    public static void WriteLogoByKeyCode(List<byte> buf, LogoSize size, int n)
     {
-        // baseDict holds the width factor and multiDict the height factor, each 1 or 2. For
+        // widthDict holds the width factor and heightDict the height factor, each 1 or 2. For
         // example, DoubleHeight is sent as 1, 2.
-        Dictionary<LogoSize , byte> baseDict = new Dictionary<LogoSize , byte>() {
+        Dictionary<LogoSize , byte> widthDict = new Dictionary<LogoSize , byte>() {
             { LogoSize.Normal                , (byte)'\x01' },
             { LogoSize.DoubleWidth           , (byte)'\x02' },
             { LogoSize.DoubleHeight          , (byte)'\x01' },
             { LogoSize.DoubleWidthDoubleHeight     , (byte)'\x02' }
         };
-        Dictionary<LogoSize , byte> multiDict = new Dictionary<LogoSize , byte>() {
+        Dictionary<LogoSize , byte> heightDict = new Dictionary<LogoSize , byte>() {
             { LogoSize.Normal                , (byte)'\x01' },
             { LogoSize.DoubleWidth           , (byte)'\x01' },
             { LogoSize.DoubleHeight          , (byte)'\x02' },
@@ -69,14 +69,14 @@ internal class LogoCommands
 
         // 0x06,0x00 is the little-endian count of the six bytes that follow: '0', 'E', n1, n2,
         // width and height. Adding bytes means changing this count.
-        buf.AddRange(new byte[] { ControlCodes.Esc , ControlCodes.Gs,(byte)'(', (byte)'L' , 0x06,0x00 , (byte)'0' , (byte)'E',n1,n2, baseDict[size], multiDict[size] });
+        buf.AddRange(new byte[] { ControlCodes.Esc , ControlCodes.Gs,(byte)'(', (byte)'L' , 0x06,0x00 , (byte)'0' , (byte)'E',n1,n2, widthDict[size], heightDict[size] });
     }
     public static void WriteLogoEmpty(List<byte> buf, LogoSize size, int n)
     {
     }
     public static void WriteLogoDirect(List<byte> buf, LogoSize size, int n)
     {
-        Dictionary<LogoSize , byte> baseDict = new Dictionary<LogoSize , byte>() {
+        Dictionary<LogoSize , byte> sizeDict = new Dictionary<LogoSize , byte>() {
             { LogoSize.Normal                , (byte)'0' },
             { LogoSize.DoubleWidth           , (byte)'1' },
             { LogoSize.DoubleHeight          , (byte)'2' },
@@ -92,7 +92,7 @@ internal class LogoCommands
             n = 255;
         }
 
-        buf.AddRange(new byte[] { ControlCodes.Fs, (byte)'p' , (byte)n, baseDict[size] });
+        buf.AddRange(new byte[] { ControlCodes.Fs, (byte)'p' , (byte)n, sizeDict[size] });
     }
     public static void WriteLogoSelect(List<byte> buf, LogoSize size, int n)
     {

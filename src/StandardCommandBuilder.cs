@@ -108,7 +108,7 @@ internal class StandardCommandBuilder : CommandBuilderBase
     // position //
     override public void AppendAbsolutePosition(int n)
     {
-        PrintAreaCommands.AppendLegacyPrintWidth(this.CommandBytes, n);
+        AbsolutePositionCommands.AppendLegacyAbsolutePosition(this.CommandBytes, n);
     }
     override public void AppendAlignment(AlignmentPosition position)
     {

@@ -66,7 +66,7 @@ internal class StarCommandBuilder : CommandBuilderBase
     public override void AppendLineFeed(int n)
     {
         // This overload takes a count n, unlike the single line feed above.
-        LineFeedCommands.WriteJustification(this.CommandBytes, n);
+        LineFeedCommands.WriteLineFeedCount(this.CommandBytes, n);
     }
 
     public override void AppendUnitFeed(int n)
@@ -91,7 +91,7 @@ internal class StarCommandBuilder : CommandBuilderBase
 
     public override void AppendInvert(bool invert)
     {
-        InvertCommands.WriteItalic(this.CommandBytes, invert);
+        InvertCommands.WriteInvertFlag(this.CommandBytes, invert);
     }
 
     public override void AppendMultiple(int width, int height)
@@ -106,12 +106,12 @@ internal class StarCommandBuilder : CommandBuilderBase
 
     public override void AppendLogo(LogoSize size, int number)
     {
-        LogoCommands.WriteLogoDefine(this.CommandBytes, size, number);
+        LogoCommands.WriteLogoByKeyCode(this.CommandBytes, size, number);
     }
 
     public override void AppendAbsolutePosition(int position)
     {
-        PrintAreaCommands.AppendPrintWidth(this.CommandBytes, position);
+        AbsolutePositionCommands.AppendAbsolutePosition(this.CommandBytes, position);
     }
 
     public override void AppendAlignment(AlignmentPosition alignment)

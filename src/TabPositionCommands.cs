@@ -5,17 +5,17 @@ internal class TabPositionCommands
 	/// <summary>
 	/// A null or empty array sends ESC D NUL, which clears all tab positions.
 	/// </summary>
-	public static void AppendTabPositions(List<byte> list, int[] maximumLines)
+	public static void AppendTabPositions(List<byte> list, int[] positions)
 	{
-		if (maximumLines == null || maximumLines.Length == 0)
+		if (positions == null || positions.Length == 0)
 		{
 			list.AddRange(new byte[] { ControlCodes.Esc, (byte)'D', ControlCodes.Nul });
 			return;
 		}
 
-		int tagNumberLimit = 16;
+		int positionLimit = 16;
 
-		byte[] numbers = GetValues(maximumLines, tagNumberLimit);
+		byte[] numbers = GetValues(positions, positionLimit);
 
 		// If no positions survive, nothing is sent, so earlier tab settings stay in effect.
 		if (numbers.Length == 0)
@@ -28,21 +28,21 @@ internal class TabPositionCommands
 		list.Add(ControlCodes.Nul);
 	}
 
-	public static void AppendTabPositionsReserved(List<byte> list, int[] maximumLines)
+	public static void AppendTabPositionsReserved(List<byte> list, int[] positions)
 	{
 	}
 
-	public static void AppendTabPositionsAlternate(List<byte> list, int[] maximumLines)
+	public static void AppendTabPositionsAlternate(List<byte> list, int[] positions)
 	{
-		if (maximumLines == null || maximumLines.Length == 0)
+		if (positions == null || positions.Length == 0)
 		{
 			list.AddRange(new byte[] { ControlCodes.Esc, (byte)'D', ControlCodes.Nul });
 			return;
 		}
 
-		int tagNumberLimit = 32;
+		int positionLimit = 32;
 
-		byte[] numbers = GetValues(maximumLines, tagNumberLimit);
+		byte[] numbers = GetValues(positions, positionLimit);
 
 		if (numbers.Length == 0)
 		{
@@ -54,21 +54,21 @@ internal class TabPositionCommands
 		list.Add(ControlCodes.Nul);
 	}
 
-	public static void AppendTabPositionsUnused(List<byte> list, int[] maximumLines)
+	public static void AppendTabPositionsNone(List<byte> list, int[] positions)
 	{
 	}
 
-	public static void AppendTabPositionsSecondary(List<byte> list, int[] maximumLines)
+	public static void AppendTabPositionsSecondary(List<byte> list, int[] positions)
 	{
-		if (maximumLines == null || maximumLines.Length == 0)
+		if (positions == null || positions.Length == 0)
 		{
 			list.AddRange(new byte[] { ControlCodes.Esc, (byte)'D', ControlCodes.Nul });
 			return;
 		}
 
-		int tagNumberLimit = 32;
+		int positionLimit = 32;
 
-		byte[] numbers = GetValues(maximumLines, tagNumberLimit);
+		byte[] numbers = GetValues(positions, positionLimit);
 
 		if (numbers.Length == 0)
 		{
@@ -84,13 +84,13 @@ internal class TabPositionCommands
 	/// Values are clamped to 1-255, deduplicated, sorted, and cut to the limit, keeping the
 	/// smallest; e.g. {0, 300, 5, 5} gives {1, 5, 255}.
 	/// </summary>
-	private static byte[] GetValues(int[] maximumLines, int tagNumberLimit)
+	private static byte[] GetValues(int[] positions, int positionLimit)
 	{
 		List<int> normalizedValues = new List<int>();
 
-		foreach(var num in maximumLines)
+		foreach(var position in positions)
 		{
-			var normalizedValue = num;
+			var normalizedValue = position;
 
 			if (normalizedValue < 1)
 			{
@@ -110,10 +110,10 @@ internal class TabPositionCommands
 
 		normalizedValues.Sort();
 
-		if (normalizedValues.Count > tagNumberLimit)
+		if (normalizedValues.Count > positionLimit)
 		{
-			int index = normalizedValues.Count - tagNumberLimit;
-			normalizedValues.RemoveRange(tagNumberLimit, index);
+			int excess = normalizedValues.Count - positionLimit;
+			normalizedValues.RemoveRange(positionLimit, excess);
 		}
 
 		List<byte> bytedList = new List<byte>();
