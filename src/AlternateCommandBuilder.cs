@@ -136,29 +136,29 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     }
 
     // sound //
-    override public void AppendSound(SoundChannel channel, int type, int frequency, int duration)
+    override public void AppendSound(SoundChannel channel, int repeat, int pitch, int time)
     {
-        SoundCommands.AppendSoundSettingsStub(this.CommandBytes, channel, type, frequency, duration);
+        SoundCommands.AppendSoundSettingsStub(this.CommandBytes, channel, repeat, pitch, time);
     }
 
     // barcode //
-    override public void AppendBarcode(byte[] Data, BarcodeSymbology Symbology, BarcodeWidth Width, int Height, bool Hri)
+    override public void AppendBarcode(byte[] data, BarcodeSymbology symbology, BarcodeWidth width, int height, bool hri)
     {
-        BarcodeCommands.AppendEscPosMobileBarcode(this.CommandBytes, Data, Symbology, Width, Height, Hri);
+        BarcodeCommands.AppendEscPosMobileBarcode(this.CommandBytes, data, symbology, width, height, hri);
     }
-    override public void AppendBarcodeWithAbsolutePosition(byte[] Data, BarcodeSymbology Symbology, BarcodeWidth Width, int Height, bool Hri, int position)
+    override public void AppendBarcodeWithAbsolutePosition(byte[] data, BarcodeSymbology symbology, BarcodeWidth width, int height, bool hri, int position)
     {
         AppendAbsolutePosition(position);
-        AppendBarcode(Data, Symbology, Width, Height, Hri);
+        AppendBarcode(data, symbology, width, height, hri);
     }
-    override public void AppendPdf417(byte[] data, int column, int row, Pdf417Level level, int width, int ratio)
+    override public void AppendPdf417(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio)
     {
-        Pdf417Commands.AppendPdf417Legacy(this.CommandBytes, data, column, row, level, width, ratio);
+        Pdf417Commands.AppendPdf417Legacy(this.CommandBytes, data, column, line, level, moduleWidth, aspectRatio);
     }
-    override public void AppendPdf417WithAbsolutePosition(byte[] data, int column, int row, Pdf417Level level, int width, int ratio, int position)
+    override public void AppendPdf417WithAbsolutePosition(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio, int position)
     {
         AppendAbsolutePosition(position);
-        AppendPdf417(data, column, row, level, width, ratio);
+        AppendPdf417(data, column, line, level, moduleWidth, aspectRatio);
     }
     override public void AppendQrCode(byte[] data, QrCodeModel model, QrCodeLevel level, int cell)
     {
@@ -171,10 +171,10 @@ internal class AlternateCommandBuilder : CommandBuilderBase
     }
     
     //graphics//
-    override internal void AppendBitmap(DitheredBitmap bitmap, int threshold, bool diffusion, bool bothDensity)
+    override internal void AppendBitmap(DitheredBitmap bitmap, int position, bool hasAbsolutePosition, bool compressionFlag)
     {
         // The page-mode state is passed in, so one encoder handles both modes.
-        RasterEncoder.EncodeBitmapWithHeader(this.CommandBytes, bitmap, threshold, diffusion, bothDensity, _pageMode);
+        RasterEncoder.EncodeBitmapWithHeader(this.CommandBytes, bitmap, position, hasAbsolutePosition, compressionFlag, _pageMode);
     }
 
     // black mark //

@@ -171,7 +171,7 @@ internal abstract class CommandBuilderBase : ICommandBuilder
     {
         DitheredBitmap convertedBitmap = new DitheredBitmap(image, diffusion, width, bothScale, rotation);
         // Position 0 with hasAbsolutePosition false leaves placement to the current alignment;
-        // scaling stays enabled for plain bitmaps.
+        // compression stays enabled for plain bitmaps.
         AppendBitmap(convertedBitmap, 0, false, true);
     }
 
@@ -224,8 +224,8 @@ internal abstract class CommandBuilderBase : ICommandBuilder
         // Alignment is set after conversion, so a failing conversion leaves no stray alignment
         // command in the stream.
         AppendAlignment(position);
-        // Unlike the other bitmap overloads, scaling is passed as false here, so aligned bitmaps
-        // are emitted without the scale flag.
+        // Unlike the other bitmap overloads, compression is passed as false here, so aligned
+        // bitmaps keep their full width.
         AppendBitmap(convertedBitmap, 0, false, false);
         AppendAlignment(AlignmentPosition.Left);
     }
@@ -277,7 +277,7 @@ internal abstract class CommandBuilderBase : ICommandBuilder
     public abstract void AppendPdf417WithAbsolutePosition(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio, int position);
     public abstract void AppendQrCode(byte[] data, QrCodeModel model, QrCodeLevel level, int cellSize);
     public abstract void AppendQrCodeWithAbsolutePosition(byte[] data, QrCodeModel model, QrCodeLevel level, int cellSize, int position);
-    internal abstract void AppendBitmap(DitheredBitmap image, int position, bool hasAbsolutePosition, bool hasScale);
+    internal abstract void AppendBitmap(DitheredBitmap image, int position, bool hasAbsolutePosition, bool compressionFlag);
     public abstract void AppendBlackMark(BlackMarkType type);
     public abstract void BeginPageMode(Rectangle region, BitmapConverterRotation rotation);
     public abstract void EndPageMode();

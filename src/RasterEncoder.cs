@@ -5,7 +5,7 @@ using MivaDex.StarIOExtension;
 
 internal class RasterEncoder
 {
-    private static void EncodeStarRaster(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag, bool runLengthFlag)
+    private static void EncodeStarRaster(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag, bool runLengthFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
         int width = _convertWidthBytes(bitmap, 1024);
@@ -40,7 +40,7 @@ internal class RasterEncoder
                     CompressStarRunLength(ref buffer, ref length, width, lines);
                 }
                 FlushFeedLines(commandBuffer, ref skippedLines);
-                AddStarPosition(commandBuffer, positionX, isLeft);
+                AddStarPosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 // Together with the loop's ++row, this moves to the first row after the block. A
                 // block that stopped at a blank row resumes on that row.
@@ -62,17 +62,17 @@ internal class RasterEncoder
     }
 
 
-    public static void EncodeBitmapStandard(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapStandard(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
-        EncodeStarRaster(commandBuffer, bitmap, positionX, isLeft, compressionFlag, false);
+        EncodeStarRaster(commandBuffer, bitmap, positionX, hasAbsolutePosition, compressionFlag, false);
     }
 
-    public static void EncodeBitmapPacked(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapPacked(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
-        EncodeStarRaster(commandBuffer, bitmap, positionX, isLeft, compressionFlag, true);
+        EncodeStarRaster(commandBuffer, bitmap, positionX, hasAbsolutePosition, compressionFlag, true);
     }
 
-    public static void EncodeBitmapColumns24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapColumns24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
         int width = _convertWidthBytes(bitmap, 1024);
@@ -106,7 +106,7 @@ internal class RasterEncoder
                     CompressBitImageRows24(ref buffer, ref length, width, lastByte, lines);
                 }
                 FlushFeedLines(commandBuffer, ref skippedLines);
-                AddStarPosition(commandBuffer, positionX, isLeft);
+                AddStarPosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 AddFeedLines(commandBuffer, lines);
                 row += (lines - 1);
@@ -119,7 +119,7 @@ internal class RasterEncoder
         FlushFeedLines(commandBuffer, ref skippedLines);
     }
 
-    public static void EncodeBitmapRows24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapRows24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
         int width = Clamp(bitmap.Width, 0, 1024);
@@ -147,7 +147,7 @@ internal class RasterEncoder
                     TrimEscXColumns(ref buffer, ref length, width, lastColumn);
                 }
                 FlushFeedLines(commandBuffer, ref skippedLines);
-                AddStarPosition(commandBuffer, positionX, isLeft);
+                AddStarPosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 AddFeedLines(commandBuffer, lines);
                 row += (lines - 1);
@@ -206,7 +206,7 @@ internal class RasterEncoder
         FlushRawFeed(commandBuffer, ref skippedLines);
     }
 
-    public static void EncodeBitmapVariant8(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapVariant8(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
         int width = _convertWidthBytes(bitmap, 1024);
@@ -232,7 +232,7 @@ internal class RasterEncoder
                 }
                 SetLineCount(ref buffer, lines);
                 FlushRasterFeed(commandBuffer, ref skippedLines);
-                AddAbsolutePosition(commandBuffer, positionX, isLeft);
+                AddAbsolutePosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 row += (lines - 1);
                 if (skipBlankLine)
@@ -250,7 +250,7 @@ internal class RasterEncoder
     }
 
 
-    public static void EncodeBitmapBands24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapBands24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
         int width = _convertWidthBytes(bitmap, 1024);
@@ -278,7 +278,7 @@ internal class RasterEncoder
                     TrimEscStarColumns(ref buffer, ref length, width, lastColumn);
                 }
                 FlushBandFeed(commandBuffer, ref skippedLines);
-                AddAbsolutePosition(commandBuffer, positionX, isLeft);
+                AddAbsolutePosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 AddBandFeed(commandBuffer, lines);
             }
@@ -295,7 +295,7 @@ internal class RasterEncoder
         List<byte> commandBuffer
         , DitheredBitmap bitmap
         , int positionX
-        , bool isLeft
+        , bool hasAbsolutePosition
         , bool compressionFlag
         , bool omitPageMode
         )
@@ -330,14 +330,14 @@ internal class RasterEncoder
                 , width
                 , lines
                 );
-            AddAbsolutePosition(commandBuffer, positionX, isLeft);
+            AddAbsolutePosition(commandBuffer, positionX, hasAbsolutePosition);
             AppendBuffer(commandBuffer, buffer, length);
             AddPageBand(commandBuffer, lines);
         }
         EndPageMode(commandBuffer, omitPageMode);
     }
 
-    public static void EncodeBitmapLines8(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool isLeft, bool compressionFlag)
+    public static void EncodeBitmapLines8(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         // The 8-dot mode's column count is one byte, so width and position are capped at 255.
         positionX = Clamp(positionX, 0, 255);
@@ -362,7 +362,7 @@ internal class RasterEncoder
                     TrimBitImageColumns8(ref buffer, ref length, width, lastColumn);
                 }
                 FlushDotFeed(commandBuffer, ref skippedLines);
-                AddStarPosition(commandBuffer, positionX, isLeft);
+                AddStarPosition(commandBuffer, positionX, hasAbsolutePosition);
                 AppendBuffer(commandBuffer, buffer, length);
                 AddDotFeed(commandBuffer, lines);
             }
@@ -1358,12 +1358,12 @@ internal class RasterEncoder
     }
 
     /// <summary>
-    /// A command is sent when the position is nonzero or isLeft is set, so a zero position without
-    /// isLeft adds nothing.
+    /// A command is sent when the position is nonzero or hasAbsolutePosition is set, so a zero
+    /// position without hasAbsolutePosition adds nothing.
     /// </summary>
-    private static void AddStarPosition(List<byte> commandBuffer, int positionX, bool isLeft)
+    private static void AddStarPosition(List<byte> commandBuffer, int positionX, bool hasAbsolutePosition)
     {
-        if (positionX != 0 || isLeft)
+        if (positionX != 0 || hasAbsolutePosition)
         {
             commandBuffer.AddRange(new byte[]
             {
@@ -1375,9 +1375,9 @@ internal class RasterEncoder
         }
     }
 
-    private static void AddAbsolutePosition(List<byte> commandBuffer, int positionX, bool isLeft)
+    private static void AddAbsolutePosition(List<byte> commandBuffer, int positionX, bool hasAbsolutePosition)
     {
-        if (positionX != 0 || isLeft)
+        if (positionX != 0 || hasAbsolutePosition)
         {
             commandBuffer.AddRange(new byte[]
             {

@@ -132,35 +132,35 @@ internal class StandardCommandBuilder : CommandBuilderBase
     }
 
     // sound //
-    override public void AppendSound(SoundChannel channel, int type, int frequency, int duration)
+    override public void AppendSound(SoundChannel channel, int repeat, int pitch, int time)
     {
-        SoundCommands.AppendSoundSettings(this.CommandBytes, channel, type, frequency, duration);
+        SoundCommands.AppendSoundSettings(this.CommandBytes, channel, repeat, pitch, time);
     }
 
     // barcode //
-    override public void AppendBarcode(byte[] Data, BarcodeSymbology Symbology, BarcodeWidth Width, int Height, bool Hri)
+    override public void AppendBarcode(byte[] data, BarcodeSymbology symbology, BarcodeWidth width, int height, bool hri)
     {
-        BarcodeCommands.AppendEscPosBarcode(this.CommandBytes, Data, Symbology, Width, Height, Hri);
+        BarcodeCommands.AppendEscPosBarcode(this.CommandBytes, data, symbology, width, height, hri);
     }
 
     /// <summary>
     /// The position is written before the symbol so that it applies to this barcode. Swapping the
     /// two calls would position whatever is appended next instead.
     /// </summary>
-    override public void AppendBarcodeWithAbsolutePosition(byte[] Data, BarcodeSymbology Symbology, BarcodeWidth Width, int Height, bool Hri, int position)
+    override public void AppendBarcodeWithAbsolutePosition(byte[] data, BarcodeSymbology symbology, BarcodeWidth width, int height, bool hri, int position)
     {
         AppendAbsolutePosition(position);
-        AppendBarcode(Data, Symbology, Width, Height, Hri);
+        AppendBarcode(data, symbology, width, height, hri);
     }
 
-    override public void AppendPdf417(byte[] data, int column, int row, Pdf417Level level, int width, int ratio)
+    override public void AppendPdf417(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio)
     {
-        Pdf417Commands.AppendPdf417Symbol(this.CommandBytes, data, column, row, level, width, ratio);
+        Pdf417Commands.AppendPdf417Symbol(this.CommandBytes, data, column, line, level, moduleWidth, aspectRatio);
     }
-    override public void AppendPdf417WithAbsolutePosition(byte[] data, int column, int row, Pdf417Level level, int width, int ratio, int position)
+    override public void AppendPdf417WithAbsolutePosition(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio, int position)
     {
         AppendAbsolutePosition(position);
-        AppendPdf417(data, column, row, level, width, ratio);
+        AppendPdf417(data, column, line, level, moduleWidth, aspectRatio);
     }
     override public void AppendQrCode(byte[] data, QrCodeModel model, QrCodeLevel level, int cell)
     {
@@ -173,17 +173,17 @@ internal class StandardCommandBuilder : CommandBuilderBase
     }
     
     // bitmap //
-    override internal void AppendBitmap(DitheredBitmap bitmap, int threshold, bool diffusion, bool bothDensity)
+    override internal void AppendBitmap(DitheredBitmap bitmap, int position, bool hasAbsolutePosition, bool compressionFlag)
     {
         // The encoder is chosen from _pageMode at call time. A bitmap appended before
         // BeginPageMode or after EndPageMode uses the 8-dot variant; one appended inside page mode
         // uses 24-dot bands.
         if (_pageMode == false)
         {
-            RasterEncoder.EncodeBitmapVariant8(this.CommandBytes, bitmap, threshold, diffusion, bothDensity);
+            RasterEncoder.EncodeBitmapVariant8(this.CommandBytes, bitmap, position, hasAbsolutePosition, compressionFlag);
             return;
         }
-        RasterEncoder.EncodeBitmapBands24(this.CommandBytes, bitmap, threshold, diffusion, bothDensity);
+        RasterEncoder.EncodeBitmapBands24(this.CommandBytes, bitmap, position, hasAbsolutePosition, compressionFlag);
     }
 
     // black mark //

@@ -129,14 +129,14 @@ internal class StarCommandBuilder : CommandBuilderBase
         CutPaperCommands.WriteStandardCut(this.CommandBytes, action);
     }
 
-    public override void AppendPeripheral(PeripheralChannel channel, int select)
+    public override void AppendPeripheral(PeripheralChannel channel, int msec)
     {
-        PeripheralCommands.AppendPeripheralPulse(this.CommandBytes, channel, select);
+        PeripheralCommands.AppendPeripheralPulse(this.CommandBytes, channel, msec);
     }
 
-    public override void AppendSound(SoundChannel channel, int repeat, int msDuration, int count)
+    public override void AppendSound(SoundChannel channel, int repeat, int pitch, int time)
     {
-        SoundCommands.AppendSoundPlayback(this.CommandBytes, channel, repeat, msDuration, count);
+        SoundCommands.AppendSoundPlayback(this.CommandBytes, channel, repeat, pitch, time);
     }
 
     public override void AppendBarcode(byte[] data, BarcodeSymbology symbology, BarcodeWidth width, int height, bool hri)
@@ -153,18 +153,18 @@ internal class StarCommandBuilder : CommandBuilderBase
         this.AppendBarcode(data, symbology, width, height, hri);
     }
 
-    public override void AppendPdf417(byte[] data, int column, int rows, Pdf417Level level, int width, int height)
+    public override void AppendPdf417(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio)
     {
-        Pdf417Commands.AppendPdf417Standard(this.CommandBytes, data, column, rows, level, width, height);
+        Pdf417Commands.AppendPdf417Standard(this.CommandBytes, data, column, line, level, moduleWidth, aspectRatio);
     }
 
     /// <summary>
     /// Same order as the barcode variant: position first, then the symbol.
     /// </summary>
-    public override void AppendPdf417WithAbsolutePosition(byte[] data, int column, int rows, Pdf417Level level, int width, int height, int position)
+    public override void AppendPdf417WithAbsolutePosition(byte[] data, int column, int line, Pdf417Level level, int moduleWidth, int aspectRatio, int position)
     {
         this.AppendAbsolutePosition(position);
-        this.AppendPdf417(data, column, rows, level, width, height);
+        this.AppendPdf417(data, column, line, level, moduleWidth, aspectRatio);
     }
 
     public override void AppendQrCode(byte[] data, QrCodeModel model, QrCodeLevel level, int cell)
@@ -182,15 +182,15 @@ internal class StarCommandBuilder : CommandBuilderBase
     /// The encoding depends on the mode: packed raster outside page mode, 24-dot column bands
     /// inside it.
     /// </summary>
-    internal override void AppendBitmap(DitheredBitmap bitmap, int threshold, bool bothScale, bool binaryLevelTextMode)
+    internal override void AppendBitmap(DitheredBitmap bitmap, int position, bool hasAbsolutePosition, bool compressionFlag)
     {
         if (!IsPageMode)
         {
-            RasterEncoder.EncodeBitmapPacked(this.CommandBytes, bitmap, threshold, bothScale, binaryLevelTextMode);
+            RasterEncoder.EncodeBitmapPacked(this.CommandBytes, bitmap, position, hasAbsolutePosition, compressionFlag);
         }
         else
         {
-            RasterEncoder.EncodeBitmapColumns24(this.CommandBytes, bitmap, threshold, bothScale, binaryLevelTextMode);
+            RasterEncoder.EncodeBitmapColumns24(this.CommandBytes, bitmap, position, hasAbsolutePosition, compressionFlag);
         }
     }
 
