@@ -8,7 +8,7 @@ internal class RasterEncoder
     private static void EncodeStarRaster(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag, bool runLengthFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
-        int width = _convertWidthBytes(bitmap, 1024);
+        int width = GetClampedWidth(bitmap, 1024);
 
         int height = GetHeight(bitmap);
         int skippedLines = 0;
@@ -75,7 +75,7 @@ internal class RasterEncoder
     public static void EncodeBitmapColumns24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
-        int width = _convertWidthBytes(bitmap, 1024);
+        int width = GetClampedWidth(bitmap, 1024);
         int height = GetHeight(bitmap);
         int skippedLines = 0;
         for (int row = 0; row < height; ++row)
@@ -98,7 +98,7 @@ internal class RasterEncoder
                 // zero.
                 for (int line = lines; line < 24; ++line)
                 {
-                    length += (_convertWidthBytes(bitmap, 1024) + 7) / 8;
+                    length += (GetClampedWidth(bitmap, 1024) + 7) / 8;
                 }
                 if (compressionFlag)
                 {
@@ -209,7 +209,7 @@ internal class RasterEncoder
     public static void EncodeBitmapVariant8(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
-        int width = _convertWidthBytes(bitmap, 1024);
+        int width = GetClampedWidth(bitmap, 1024);
         int height = GetHeight(bitmap);
         int skippedLines = 0;
         for (int row = 0; row < height; ++row)
@@ -253,7 +253,7 @@ internal class RasterEncoder
     public static void EncodeBitmapBands24(List<byte> commandBuffer, DitheredBitmap bitmap, int positionX, bool hasAbsolutePosition, bool compressionFlag)
     {
         positionX = Clamp(positionX, 0, 1024);
-        int width = _convertWidthBytes(bitmap, 1024);
+        int width = GetClampedWidth(bitmap, 1024);
         int height = GetHeight(bitmap);
         int skippedLines = 0;
         // Bands step by 24 whether printed or not, so a blank band adds a full 24 to the skip
@@ -341,7 +341,7 @@ internal class RasterEncoder
     {
         // The 8-dot mode's column count is one byte, so width and position are capped at 255.
         positionX = Clamp(positionX, 0, 255);
-        int width = _convertWidthBytes(bitmap, 255);
+        int width = GetClampedWidth(bitmap, 255);
         int height = GetHeight(bitmap);
         int skippedLines = 0;
         for (int row = 0; row < height; row += 8)
@@ -379,7 +379,7 @@ internal class RasterEncoder
         return bitmap.Height;
     }
 
-    private static int _convertWidthBytes(DitheredBitmap bitmap, int maxWidth)
+    private static int GetClampedWidth(DitheredBitmap bitmap, int maxWidth)
     {
         int width = bitmap.Width;
         if (width > maxWidth)
@@ -391,7 +391,7 @@ internal class RasterEncoder
 
     private static int GetWidthFromOffset(DitheredBitmap bitmap, int maxWidth, int offset)
     {
-        int width = _convertWidthBytes(bitmap, maxWidth);
+        int width = GetClampedWidth(bitmap, maxWidth);
         if (offset + width > maxWidth)
         {
             width = maxWidth - offset;
@@ -401,7 +401,7 @@ internal class RasterEncoder
 
     private static int GetAlignedWidth(DitheredBitmap bitmap, int maxWidth, bool align)
     {
-        int width = _convertWidthBytes(bitmap, maxWidth);
+        int width = GetClampedWidth(bitmap, maxWidth);
         if (align)
         {
             // Rounds up to a multiple of 8, for example 100 becomes 104.
@@ -589,12 +589,12 @@ internal class RasterEncoder
 
     private static byte GetRowBits(
         int bitLength
-        , int bitVectorB
-        , int bitVectorC
-        , DitheredBitmap bitMatrix
+        , int row
+        , int column
+        , DitheredBitmap bitmap
         )
     {
-        byte bitVectorAsNumber = 0;
+        byte bits = 0;
         int i = 0;
         while (true)
         {
@@ -602,14 +602,14 @@ internal class RasterEncoder
             {
                 break;
             }
-            bitVectorAsNumber <<= 1;
-            if (bitMatrix.IsBlackAt(bitVectorC + i, bitVectorB))
+            bits <<= 1;
+            if (bitmap.IsBlackAt(column + i, row))
             {
-                bitVectorAsNumber |= 1;
+                bits |= 1;
             }
             ++i;
         }
-        return bitVectorAsNumber;
+        return bits;
     }
 
     private static bool FillColumns(ref byte[] buffer, ref int offset, ref int lastColumn, int bitLength, int width, int row, DitheredBitmap bitmap)
@@ -625,10 +625,9 @@ internal class RasterEncoder
             }
             if (value != 0)
             {
-                int current = column;
-                if (lastColumn < current)
+                if (lastColumn < column)
                 {
-                    lastColumn = current;
+                    lastColumn = column;
                 }
                 printable = true;
             }
@@ -639,12 +638,12 @@ internal class RasterEncoder
 
     private static byte GetColumnBits(
         int bitLength
-        , int bitVectorB
-        , int bitVectorC
-        , DitheredBitmap bitMatrix
+        , int row
+        , int column
+        , DitheredBitmap bitmap
         )
     {
-        byte bitVectorAsNumber = 0;
+        byte bits = 0;
         int i = 0;
         while (true)
         {
@@ -652,15 +651,15 @@ internal class RasterEncoder
             {
                 break;
             }
-            bitVectorAsNumber <<= 1;
-            if (bitMatrix.IsBlackAt(bitVectorC, bitVectorB + i))
+            bits <<= 1;
+            if (bitmap.IsBlackAt(column, row + i))
             {
-                bitVectorAsNumber |= 1;
+                bits |= 1;
             }
             ++i;
         }
 
-        return bitVectorAsNumber;
+        return bits;
     }
 
     /// <summary>
@@ -670,12 +669,12 @@ internal class RasterEncoder
     /// </summary>
     private static long GetColumnBits24(
         int bitLength
-        , int bitVectorB
-        , int bitVectorC
-        , DitheredBitmap bitMatrix
+        , int row
+        , int column
+        , DitheredBitmap bitmap
         )
     {
-        long bitVectorAsNumber = 0L;
+        long bits = 0L;
         int i = bitLength;
         while (true)
         {
@@ -684,13 +683,13 @@ internal class RasterEncoder
                 break;
             }
             --i;
-            bitVectorAsNumber >>= 1;
-            if (bitMatrix.IsBlackAt(bitVectorC, bitVectorB + i))
+            bits >>= 1;
+            if (bitmap.IsBlackAt(column, row + i))
             {
-                bitVectorAsNumber |= 8388608L;
+                bits |= 8388608L;
             }
         }
-        return bitVectorAsNumber;
+        return bits;
     }
 
     // Wrappers
@@ -885,7 +884,6 @@ internal class RasterEncoder
         )
     {
         int headerSize = 9;
-        int lineCount = lines;
         CompressRows(
             ref buffer
             , ref length
@@ -894,7 +892,7 @@ internal class RasterEncoder
             , 5
             , lastByte
             , headerSize
-            , lineCount
+            , lines
             );
     }
 
@@ -939,7 +937,7 @@ internal class RasterEncoder
             header[12] = 0;
             List<byte> result = new List<byte>();
             result.AddRange(header);
-            result.AddRange(encoded.ToArray());
+            result.AddRange(encoded);
             buffer = result.ToArray();
             length = buffer.Length;
         }
@@ -996,7 +994,6 @@ internal class RasterEncoder
     private static void CompressGsRasterRows(ref byte[] buffer, ref int length, int width, int lastByte, int lines)
     {
         int headerSize = 8;
-        int lineCount = lines;
         CompressRows(
             ref buffer
             , ref length
@@ -1005,7 +1002,7 @@ internal class RasterEncoder
             , 5
             , lastByte
             , headerSize
-            , lineCount
+            , lines
             );
     }
 
@@ -1209,35 +1206,35 @@ internal class RasterEncoder
     /// lastByte 4 gives 5 bytes, so an 8-line block shrinks from 9+104 to 9+40.
     /// </summary>
     private static void CompressRows(
-        ref byte[] printBuffer
-        , ref int totalLength
-        , int imgWidth
-        , int startPos // index in the buffer
-        , int endPos // index in the buffer
-        , int patternOffsetPos // last used byte of a line
-        , int srcBodyOffset
+        ref byte[] buffer
+        , ref int length
+        , int width
+        , int lineSizeLowIndex // index in the buffer
+        , int lineSizeHighIndex // index in the buffer
+        , int lastByte // last used byte of a line
+        , int headerSize
         , int lines // number of lines
         )
     {
-        int compressedLineSize = patternOffsetPos + 1;
-        if (compressedLineSize < (imgWidth + 7) / 8)
+        int compressedLineSize = lastByte + 1;
+        if (compressedLineSize < (width + 7) / 8)
         {
-            printBuffer[startPos] = (byte)(compressedLineSize % 256);
-            printBuffer[endPos] = (byte)(compressedLineSize / 256);
-            int destOffset = compressedLineSize + srcBodyOffset;
-            int imgBodyOffset = (imgWidth + 7) / 8 + srcBodyOffset;
+            buffer[lineSizeLowIndex] = (byte)(compressedLineSize % 256);
+            buffer[lineSizeHighIndex] = (byte)(compressedLineSize / 256);
+            int destOffset = compressedLineSize + headerSize;
+            int sourceOffset = (width + 7) / 8 + headerSize;
 
             // iteratively write the rows with smaller byte footprint.
-            for (int curRowHeight = 0; curRowHeight < lines - 1; ++curRowHeight)
+            for (int line = 0; line < lines - 1; ++line)
             {
-                Array.Copy(printBuffer, imgBodyOffset, printBuffer, destOffset, compressedLineSize);
+                Array.Copy(buffer, sourceOffset, buffer, destOffset, compressedLineSize);
                 destOffset += compressedLineSize;
-                imgBodyOffset += (imgWidth + 7) / 8;
+                sourceOffset += (width + 7) / 8;
             }
 
             // Trailing bytes past the new length stay in the array; only length decides what is
             // sent.
-            totalLength = (compressedLineSize * lines) + srcBodyOffset;
+            length = (compressedLineSize * lines) + headerSize;
         }
     }
 
@@ -1257,7 +1254,7 @@ internal class RasterEncoder
 
     private static void AppendBuffer(List<byte> commandBuffer, byte[] buffer, int length)
     {
-        commandBuffer.AddRange(buffer.Skip(0).Take(length).ToArray());
+        commandBuffer.AddRange(buffer.Take(length));
     }
 
     /// <summary>
@@ -1266,8 +1263,7 @@ internal class RasterEncoder
     /// </summary>
     private static void AddFeedCommands(List<byte> commandBuffer, int count, byte command)
     {
-        int done = 0;
-        while (count != done)
+        while (count != 0)
         {
             // send some number of feed commands
             byte amount;
@@ -1302,9 +1298,8 @@ internal class RasterEncoder
     /// </summary>
     private static void FlushRawFeed(List<byte> commandBuffer, ref int count)
     {
-        int done = 0;
 
-        while (count != done)
+        while (count != 0)
         {
             byte hundreds;
             byte tens;
@@ -1381,7 +1376,7 @@ internal class RasterEncoder
         {
             commandBuffer.AddRange(new byte[]
             {
-                27, //ESC
+                ControlCodes.Esc,
                 36, // '$'
                 (byte)(positionX % 256), (byte)(positionX / 256)
             });
