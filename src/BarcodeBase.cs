@@ -56,7 +56,7 @@ internal abstract class BarcodeBase
     /// <summary>
     /// Returns the human-readable characters; 0x80 stands for a start or stop mark.
     /// </summary>
-    protected abstract int[] GetBarLengths(byte[] data);
+    protected abstract int[] GetHriCharacters(byte[] data);
 
     protected virtual byte[] Checksum(byte[] data)
     {
@@ -66,7 +66,7 @@ internal abstract class BarcodeBase
     /// <summary>
     /// Dots of a '1' or '0' module.
     /// </summary>
-    protected virtual int GetWidthRatio(BarcodeWidth width)
+    protected virtual int GetModuleWidth(BarcodeWidth width)
     {
         return 1;
     }
@@ -74,7 +74,7 @@ internal abstract class BarcodeBase
     /// <summary>
     /// Dots of a narrow 'N' bar or 'n' space.
     /// </summary>
-    protected virtual int AbsolutePositionWriter(BarcodeWidth width)
+    protected virtual int GetNarrowModuleWidth(BarcodeWidth width)
     {
         return 1;
     }
@@ -82,12 +82,12 @@ internal abstract class BarcodeBase
     /// <summary>
     /// Dots of a wide 'W' bar or 'w' space.
     /// </summary>
-    protected virtual int AlignmentWriter(BarcodeWidth width)
+    protected virtual int GetWideModuleWidth(BarcodeWidth width)
     {
         return 1;
     }
 
-    protected static int[] ComputeBarLengths(byte[] data, int length)
+    protected static int[] CopyHriCharacters(byte[] data, int length)
     {
         int[] values = new int[length];
         for (int i = 0; i < length; i++)
@@ -110,7 +110,7 @@ internal abstract class BarcodeBase
     {
         this.dots = null;
         this.symbolWidth = 0;
-        this.characters = this.GetBarLengths(data);
+        this.characters = this.GetHriCharacters(data);
 
         byte[] codes = hasCheckCharacters ? data : this.Checksum(data);
         string pattern = (codes == null) ? null : this.BuildPattern(codes);
@@ -125,15 +125,15 @@ internal abstract class BarcodeBase
             int count;
             if (module == '0' || module == '1')
             {
-                count = this.GetWidthRatio(width);
+                count = this.GetModuleWidth(width);
             }
             else if (char.ToUpper(module) == 'W')
             {
-                count = this.AlignmentWriter(width);
+                count = this.GetWideModuleWidth(width);
             }
             else
             {
-                count = this.AbsolutePositionWriter(width);
+                count = this.GetNarrowModuleWidth(width);
             }
 
             bool bar = (module == '1') || char.IsUpper(module);

@@ -13,18 +13,18 @@ internal static class BarcodeChecksums
             return 0;
         }
         int result = 0;
-        int num = length - 1;
-        for (int i = num; i >= 0; i--)
+        int lastIndex = length - 1;
+        for (int i = lastIndex; i >= 0; i--)
         {
             // Weights alternate 3 and 1 starting at the last digit. Example "12": 2*3 + 1*1 = 7,
             // check = 10 - 7 = 3, so '3' is returned.
-            if ((i + num % 2) % 2 == 0)
+            if ((i + lastIndex % 2) % 2 == 0)
             {
-                result += (int)((data[i] - 48) * 3);
+                result += (data[i] - 48) * 3;
             }
             else
             {
-                result += (int)(data[i] - 48);
+                result += data[i] - 48;
             }
         }
         // A remainder of 0 gives check 0, not 10.
@@ -42,21 +42,21 @@ internal static class BarcodeChecksums
     /// </summary>
     internal static byte Mod103Checksum(List<byte> data)
     {
-        int num = 0;
-        num += (int)data[0];
+        int sum = 0;
+        sum += data[0];
         for (int i = 1; i < data.Count; i++)
         {
-            num += (int)data[i] * i;
+            sum += data[i] * i;
         }
-        num %= 103;
-        return (byte)num;
+        sum %= 103;
+        return (byte)sum;
     }
 
     /// <summary>
     /// Returns the two check values, C then K. K is computed over the data with C appended, so C
     /// must be computed first.
     /// </summary>
-    internal static byte[] AppendCode93Checks(List<byte> data)
+    internal static byte[] ComputeCode93Checks(List<byte> data)
     {
         List<byte> list = new List<byte>();
         list.Add(ComputeCheckC(data));
@@ -69,25 +69,25 @@ internal static class BarcodeChecksums
 
     private static byte ComputeCheckC(List<byte> data)
     {
-        int num = 0;
+        int sum = 0;
         // Index 0 is skipped. The weights count up from 1 at the last value and wrap after 20.
         for (int i = 1; i < data.Count; i++)
         {
-            num += (int)(data[i] * ((data.Count - i - 1) % 20 + 1));
+            sum += data[i] * ((data.Count - i - 1) % 20 + 1);
         }
-        num %= 47;
-        return (byte)num;
+        sum %= 47;
+        return (byte)sum;
     }
 
     private static byte ComputeCheckK(List<byte> data)
     {
-        int num = 0;
+        int sum = 0;
         for (int i = 1; i < data.Count; i++)
         {
             // Same as the C check, but the weights wrap after 15.
-            num += (int)(data[i] * ((data.Count - i - 1) % 15 + 1));
+            sum += data[i] * ((data.Count - i - 1) % 15 + 1);
         }
-        num %= 47;
-        return (byte)num;
+        sum %= 47;
+        return (byte)sum;
     }
 }

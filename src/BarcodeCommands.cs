@@ -8,7 +8,7 @@ using MivaDex.StarIOExtension;
 /// </summary>
 internal class BarcodeCommands
 {
-	private static System.Collections.Generic.Dictionary<BarcodeSymbology, byte> StarSymbologyCodes
+	private static Dictionary<BarcodeSymbology, byte> StarSymbologyCodes
 	{
 		get
 		{
@@ -27,7 +27,7 @@ internal class BarcodeCommands
 		}
 	}
 
-	private static System.Collections.Generic.Dictionary<BarcodeSymbology, byte> EscPosSymbologyCodes
+	private static Dictionary<BarcodeSymbology, byte> EscPosSymbologyCodes
 	{
 		get
 		{
@@ -46,7 +46,7 @@ internal class BarcodeCommands
 		}
 	}
 
-	private static System.Collections.Generic.Dictionary<BarcodeWidth, byte> StarWidthCodes
+	private static Dictionary<BarcodeWidth, byte> StarWidthCodes
 	{
 		get
 		{
@@ -77,7 +77,7 @@ internal class BarcodeCommands
 	/// <summary>
 	/// ESC/POS width codes repeat 2, 3, 4 across Mode1..9, so several modes print the same width.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<BarcodeWidth, byte> EscPosWidthCodes
+	private static Dictionary<BarcodeWidth, byte> EscPosWidthCodes
 	{
 		get
 		{
@@ -108,7 +108,7 @@ internal class BarcodeCommands
 	/// <summary>
 	/// Same as the ESC/POS table except ExtMode7 and ExtMode8, which map to 7 and 8 here.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<BarcodeWidth, byte> EscPosMobileWidthCodes
+	private static Dictionary<BarcodeWidth, byte> EscPosMobileWidthCodes
 	{
 		get
 		{
@@ -139,7 +139,7 @@ internal class BarcodeCommands
 	/// <summary>
 	/// A false flag still sends a nonzero code, '1', not 0.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<bool, byte> StarHriCodes
+	private static Dictionary<bool, byte> StarHriCodes
 	{
 		get
 		{
@@ -151,7 +151,7 @@ internal class BarcodeCommands
 		}
 	}
 
-	private static System.Collections.Generic.Dictionary<bool, byte> EscPosHriCodes
+	private static Dictionary<bool, byte> EscPosHriCodes
 	{
 		get
 		{
@@ -166,7 +166,7 @@ internal class BarcodeCommands
 	/// <summary>
 	/// Mobile ESC/POS takes binary 0/1 rather than the ASCII digits the other tables use.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<bool, byte> EscPosMobileHriCodes
+	private static Dictionary<bool, byte> EscPosMobileHriCodes
 	{
 		get
 		{
@@ -405,7 +405,7 @@ internal class BarcodeCommands
 			// Each row takes its own lineLength slice of the HRI bitmap. If the data is shorter
 			// than HriLineCount rows, the later rows come out short or empty while their header
 			// still states lineLength.
-			commands.AddRange(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(hriData, row * lineLength), lineLength))); // b nL nH d1 d2 ... dk
+			commands.AddRange(hriData.Skip(row * lineLength).Take(lineLength).ToArray()); // b nL nH d1 d2 ... dk
 		}
 
 		commands.AddRange(new byte[] { ControlCodes.Esc, (byte)0x2a, (byte)'r', (byte)'Y', (byte)'8', ControlCodes.Nul });
@@ -417,7 +417,7 @@ internal class BarcodeCommands
 	/// </summary>
 	private static byte GetSymbologyCode(BarcodeSymbology symbology, Emulation emulation)
 	{
-		System.Collections.Generic.Dictionary<BarcodeSymbology, byte> table = BarcodeCommands.GetSymbologyTable(emulation);
+		Dictionary<BarcodeSymbology, byte> table = BarcodeCommands.GetSymbologyTable(emulation);
 		if (table == null) { return 0; }
 
 		if (!table.ContainsKey(symbology)) { return 0; }
@@ -426,7 +426,7 @@ internal class BarcodeCommands
 
 	private static byte GetWidthCode(BarcodeWidth width, Emulation emulation)
 	{
-		System.Collections.Generic.Dictionary<BarcodeWidth, byte> table = BarcodeCommands.GetWidthTable(emulation);
+		Dictionary<BarcodeWidth, byte> table = BarcodeCommands.GetWidthTable(emulation);
 		if (table == null) { return 0; }
 
 		if (!table.ContainsKey(width)) { return 0; }
@@ -435,14 +435,14 @@ internal class BarcodeCommands
 
 	private static byte GetHriCode(bool hri, Emulation emulation)
 	{
-		System.Collections.Generic.Dictionary<bool, byte> table = BarcodeCommands.GetHriTable(emulation);
+		Dictionary<bool, byte> table = BarcodeCommands.GetHriTable(emulation);
 		if (table == null) { return 0; }
 
 		if (!table.ContainsKey(hri)) { return 0; }
 		return table[hri];
 	}
 
-	private static System.Collections.Generic.Dictionary<BarcodeSymbology, byte> GetSymbologyTable(Emulation emulation)
+	private static Dictionary<BarcodeSymbology, byte> GetSymbologyTable(Emulation emulation)
 	{
 		switch (emulation)
 		{
@@ -459,7 +459,7 @@ internal class BarcodeCommands
 		}
 	}
 
-	private static System.Collections.Generic.Dictionary<BarcodeWidth, byte> GetWidthTable(Emulation emulation)
+	private static Dictionary<BarcodeWidth, byte> GetWidthTable(Emulation emulation)
 	{
 		switch (emulation)
 		{
@@ -478,7 +478,7 @@ internal class BarcodeCommands
 		}
 	}
 
-	private static System.Collections.Generic.Dictionary<bool, byte> GetHriTable(Emulation emulation)
+	private static Dictionary<bool, byte> GetHriTable(Emulation emulation)
 	{
 		switch (emulation)
 		{

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using MivaDex.StarIOExtension;
 
 /// <summary>
 /// Builds Code 39 patterns of N/W letters, one 10-letter group per character. Upper case means a
@@ -66,56 +67,56 @@ internal class Code39Barcode : BarcodeBase
     /// Module width in dots for each width setting. Each wide entry is 2 to 3 times the narrow
     /// entry for the same setting.
     /// </summary>
-    private static Dictionary<MivaDex.StarIOExtension.BarcodeWidth, int> WideModuleWidths
+    private static Dictionary<BarcodeWidth, int> WideModuleWidths
     {
         get
         {
-            return new Dictionary<MivaDex.StarIOExtension.BarcodeWidth, int> {
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode1, 6 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode2, 9 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode3, 12 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode4, 5 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode5, 8 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode6, 10 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode7, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode8, 6 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode9, 8 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode1, 6 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode2, 9 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode3, 12 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode4, 5 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode5, 8 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode6, 10 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode7, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode8, 6 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode9, 8 },
+            return new Dictionary<BarcodeWidth, int> {
+                { BarcodeWidth.Mode1, 6 },
+                { BarcodeWidth.Mode2, 9 },
+                { BarcodeWidth.Mode3, 12 },
+                { BarcodeWidth.Mode4, 5 },
+                { BarcodeWidth.Mode5, 8 },
+                { BarcodeWidth.Mode6, 10 },
+                { BarcodeWidth.Mode7, 4 },
+                { BarcodeWidth.Mode8, 6 },
+                { BarcodeWidth.Mode9, 8 },
+                { BarcodeWidth.ExtMode1, 6 },
+                { BarcodeWidth.ExtMode2, 9 },
+                { BarcodeWidth.ExtMode3, 12 },
+                { BarcodeWidth.ExtMode4, 5 },
+                { BarcodeWidth.ExtMode5, 8 },
+                { BarcodeWidth.ExtMode6, 10 },
+                { BarcodeWidth.ExtMode7, 4 },
+                { BarcodeWidth.ExtMode8, 6 },
+                { BarcodeWidth.ExtMode9, 8 },
             };
         }
     }
 
-    private static Dictionary<MivaDex.StarIOExtension.BarcodeWidth, int> NarrowModuleWidths
+    private static Dictionary<BarcodeWidth, int> NarrowModuleWidths
     {
         get
         {
-            return new Dictionary<MivaDex.StarIOExtension.BarcodeWidth, int> {
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode1, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode2, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode3, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode4, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode5, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode6, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode7, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode8, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.Mode9, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode1, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode2, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode3, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode4, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode5, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode6, 4 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode7, 2 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode8, 3 },
-                { MivaDex.StarIOExtension.BarcodeWidth.ExtMode9, 4 },
+            return new Dictionary<BarcodeWidth, int> {
+                { BarcodeWidth.Mode1, 2 },
+                { BarcodeWidth.Mode2, 3 },
+                { BarcodeWidth.Mode3, 4 },
+                { BarcodeWidth.Mode4, 2 },
+                { BarcodeWidth.Mode5, 3 },
+                { BarcodeWidth.Mode6, 4 },
+                { BarcodeWidth.Mode7, 2 },
+                { BarcodeWidth.Mode8, 3 },
+                { BarcodeWidth.Mode9, 4 },
+                { BarcodeWidth.ExtMode1, 2 },
+                { BarcodeWidth.ExtMode2, 3 },
+                { BarcodeWidth.ExtMode3, 4 },
+                { BarcodeWidth.ExtMode4, 2 },
+                { BarcodeWidth.ExtMode5, 3 },
+                { BarcodeWidth.ExtMode6, 4 },
+                { BarcodeWidth.ExtMode7, 2 },
+                { BarcodeWidth.ExtMode8, 3 },
+                { BarcodeWidth.ExtMode9, 4 },
             };
         }
     }
@@ -125,7 +126,7 @@ internal class Code39Barcode : BarcodeBase
     {
     }
 
-    internal override void PrepareData(byte[] data, MivaDex.StarIOExtension.BarcodeWidth width)
+    internal override void PrepareData(byte[] data, BarcodeWidth width)
     {
         this.EncodeBars(data, width, false);
     }
@@ -136,10 +137,9 @@ internal class Code39Barcode : BarcodeBase
         // The same start/stop pattern wraps the data on both ends. It is not a key of the
         // character table, so '*' in the data is rejected.
         stringBuilder.Append("NwNnWnWnNn");
-        byte[] array = data;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < data.Length; i++)
         {
-            byte key = array[i];
+            byte key = data[i];
             // Any byte missing from the table, including lower-case letters, makes the whole
             // pattern null instead of skipping that byte.
             if (!Code39Barcode.CharacterPatterns.ContainsKey(key))
@@ -153,19 +153,19 @@ internal class Code39Barcode : BarcodeBase
         return stringBuilder.ToString();
     }
 
-    protected override int AlignmentWriter(MivaDex.StarIOExtension.BarcodeWidth barcodeWidth)
+    protected override int GetWideModuleWidth(BarcodeWidth barcodeWidth)
     {
         return this.LookupWidth(barcodeWidth, Code39Barcode.WideModuleWidths);
     }
 
-    protected override int AbsolutePositionWriter(MivaDex.StarIOExtension.BarcodeWidth barcodeWidth)
+    protected override int GetNarrowModuleWidth(BarcodeWidth barcodeWidth)
     {
         return this.LookupWidth(barcodeWidth, Code39Barcode.NarrowModuleWidths);
     }
 
-    protected override int[] GetBarLengths(byte[] data)
+    protected override int[] GetHriCharacters(byte[] data)
     {
-        return BarcodeBase.ComputeBarLengths(data, data.Length);
+        return BarcodeBase.CopyHriCharacters(data, data.Length);
     }
 
     /// <summary>
@@ -175,12 +175,9 @@ internal class Code39Barcode : BarcodeBase
     internal static byte[] EncodeExtended(byte[] data)
     {
         List<byte> list = new List<byte>();
-        byte[] array = data;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < data.Length; i++)
         {
-            byte b = array[i];
-            byte[] array2 = Code39Barcode.EscapeCharacter(b);
-            list.AddRange(array2);
+            list.AddRange(Code39Barcode.EscapeCharacter(data[i]));
         }
         return list.ToArray();
     }

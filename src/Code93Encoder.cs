@@ -14,7 +14,7 @@ internal class Code93Encoder : BarcodeBase
 	/// '0' a light one. Value 47 is the start/stop symbol. A new dictionary is built on every
 	/// access, so callers inside loops pay for a rebuild each time.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<int, string> Patterns
+	private static Dictionary<int, string> Patterns
 	{
 		get
 		{
@@ -220,7 +220,7 @@ internal class Code93Encoder : BarcodeBase
 	/// Module width in dots for each width mode. Modes 6..9 and their extended forms all map to 1
 	/// dot.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<BarcodeWidth, int> WidthRatios
+	private static Dictionary<BarcodeWidth, int> ModuleWidths
 	{
 		get
 		{
@@ -308,7 +308,7 @@ internal class Code93Encoder : BarcodeBase
 	/// the last two digits; for example, 4310 gives symbols 43 and 10. A byte above 127 has no
 	/// entry, so it cannot be encoded.
 	/// </summary>
-	private static System.Collections.Generic.Dictionary<byte, int> ExtendedCodes
+	private static Dictionary<byte, int> ExtendedCodes
 	{
 		get
 		{
@@ -867,7 +867,7 @@ internal class Code93Encoder : BarcodeBase
 
 		// The checks are computed over a list that already holds the leading start symbol. Any
 		// change to what precedes the data will change the check values.
-		codes.AddRange(global::BarcodeChecksums.AppendCode93Checks(codes));
+		codes.AddRange(BarcodeChecksums.ComputeCode93Checks(codes));
 
 		codes.Add(47);  // start / stop
 
@@ -884,12 +884,12 @@ internal class Code93Encoder : BarcodeBase
 
 		foreach (byte code in codes)
 		{
-			if (!Code93Encoder.Patterns.ContainsKey((int)code))
+			if (!Code93Encoder.Patterns.ContainsKey(code))
 			{
 				return null;
 			}
 
-			string s = Code93Encoder.Patterns[(int)code];
+			string s = Code93Encoder.Patterns[code];
 			sb.Append(s);
 		}
 
@@ -903,23 +903,23 @@ internal class Code93Encoder : BarcodeBase
 	/// Wraps the codes with a 0x80 marker at each end, so the result is always two entries longer
 	/// than the input. For example, 3 codes give 5 values.
 	/// </summary>
-	protected override int[] GetBarLengths(byte[] codes)
+	protected override int[] GetHriCharacters(byte[] codes)
 	{
 		int[] values = new int[codes.Length + 2];
 
-		values[0] = (int)'\x80';
+		values[0] = '\x80';
 		for (int i = 0; i < codes.Length; i++)
 		{
-			values[i + 1] = (int)codes[i];
+			values[i + 1] = codes[i];
 		}
-		values[values.Length - 1] = (int)'\x80';
+		values[values.Length - 1] = '\x80';
 
 		return values;
 	}
 
-	protected override int GetWidthRatio(BarcodeWidth width)
+	protected override int GetModuleWidth(BarcodeWidth width)
 	{
-		return this.LookupWidth(width, Code93Encoder.WidthRatios);
+		return this.LookupWidth(width, Code93Encoder.ModuleWidths);
 	}
 
 	/////////////////////////////////////////////////////////////////////
