@@ -35,11 +35,10 @@ internal class DisplayCommandBuilder : IDisplayCommandBuilder
         {
             List<byte> list = new List<byte>();
             int len = this.Commands.Length;
-            // Despite the names, hlen holds the low byte and llen the high byte; the low byte goes
-            // first.
-            byte hlen = (byte)(len % 0x100);
-            byte llen = (byte)(len / 0x100);
-            list.AddRange(new byte[] { ControlCodes.Esc, ControlCodes.Gs, 0x42, 0x40, hlen, llen });
+            // The low byte goes first.
+            byte lowLength = (byte)(len % 0x100);
+            byte highLength = (byte)(len / 0x100);
+            list.AddRange(new byte[] { ControlCodes.Esc, ControlCodes.Gs, 0x42, 0x40, lowLength, highLength });
             list.AddRange(this.Commands);
 
             return list.ToArray();
@@ -58,22 +57,22 @@ internal class DisplayCommandBuilder : IDisplayCommandBuilder
 
     public void AppendBackSpace()
     {
-        this.Append((byte)0x08);
+        this.Append(ControlCodes.Bs);
     }
 
     public void AppendHorizontalTab()
     {
-        this.Append((byte)0x09);
+        this.Append(ControlCodes.Ht);
     }
 
     public void AppendLineFeed()
     {
-        this.Append((byte)0x0A);
+        this.Append(ControlCodes.Lf);
     }
 
     public void AppendCarriageReturn()
     {
-        this.Append((byte)0x0D);
+        this.Append(ControlCodes.Cr);
     }
 
     /// <summary>

@@ -16,29 +16,29 @@ public class ModelNameParser : IPeripheralConnectParser, IPeripheralCommandParse
 	public ParseResult Parse(byte[] buffer, int size)
 	{
 		// Ten bytes are the smallest frame: seven fixed bytes, two length bytes and one text byte.
-		if ((size < 10))
+		if (size < 10)
 		{
 			return ParseResult.Invalid;
 		}
 
 		int i = 0;
-		for (i = 0; (i <= (size - 10)); i = (i + 1))
+		for (i = 0; i <= size - 10; i++)
 		{
-			if ((buffer[i] == ControlCodes.Esc) && (buffer[(i + 1)] == ControlCodes.Gs) && (buffer[(i + 2)] == 0x29) && (buffer[(i + 3)] == 0x49) &&
-				(buffer[(i + 4)] == 0x03) && (buffer[(i + 5)] == 0x00) && (buffer[(i + 6)] == 0x34))
+			if (buffer[i] == ControlCodes.Esc && buffer[i + 1] == ControlCodes.Gs && buffer[i + 2] == 0x29 && buffer[i + 3] == 0x49 &&
+				buffer[i + 4] == 0x03 && buffer[i + 5] == 0x00 && buffer[i + 6] == 0x34)
 			{
-				int length = (buffer[(i + 7)] + (buffer[(i + 8)] * 256));
+				int length = buffer[i + 7] + buffer[i + 8] * 256;
 				// A matching header with a truncated body ends the search with Invalid; later
 				// headers are not tried.
-				if (size < (i + 9 + length))
+				if (size < i + 9 + length)
 				{
 					return ParseResult.Invalid;
 				}
 
 				// Text starts after the 2-byte little-endian length; 0x05 0x00 reads five
 				// characters.
-				string command = Encoding.ASCII.GetString(buffer.Skip(i + 9).Take(length).ToArray());
-				if (command.Contains(ModelNameParser.mMdlNameLabel + ModelNameParser.mMdlCodeMcs10))
+				string reply = Encoding.ASCII.GetString(buffer.Skip(i + 9).Take(length).ToArray());
+				if (reply.Contains(ModelNameParser.mMdlNameLabel + ModelNameParser.mMdlCodeMcs10))
 				{
 					this.IsConnected = true;
 				}

@@ -90,7 +90,7 @@ internal class PageModeEndCommands
 
     public static void AppendEndPageModeLegacy(List<byte> commands)
     {
-        commands.Add(0x0c);
+        commands.Add(ControlCodes.Ff);
     }
 
     public static void AppendEndPageModeLegacyStub(List<byte> commands)

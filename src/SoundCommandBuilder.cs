@@ -48,7 +48,7 @@ internal class SoundCommandBuilder : MelodySpeakerCommandBuilderBase
 		// produce different commands depending on what was changed.
 		if (setting.SoundStorageArea == MelodySpeakerSoundStorageArea.Area1 && setting.IsChanged("SoundNumber") && !setting.IsChanged("Volume"))
 		{
-			AppendSound(setting.SoundNumber);
+			AppendPlayArea1(setting.SoundNumber);
 		}
 		else if (setting.SoundStorageArea == MelodySpeakerSoundStorageArea.Area2 && setting.IsChanged("SoundNumber") && !setting.IsChanged("Volume"))
 		{
@@ -76,7 +76,7 @@ internal class SoundCommandBuilder : MelodySpeakerCommandBuilderBase
 		}
 	}
 
-	private void AppendSound(int soundNumber)
+	private void AppendPlayArea1(int soundNumber)
 	{
 		if (soundNumber < 0 || soundNumber > 7)
 		{

@@ -46,13 +46,13 @@ internal class WaveFileParser
         }
 
         // Uppercasing lets the usual lowercase "fmt " chunk id match.
-        int eIndex = dataStr.ToUpper().IndexOf(strFMT);
-        if (eIndex < 0)
+        int fmtIndex = dataStr.ToUpper().IndexOf(strFMT);
+        if (fmtIndex < 0)
         {
             throw new System.IO.InvalidDataException("Not a WAVE file data. (No FMT Header)");
         }
 
-        int index = eIndex + strFMT.Length;
+        int index = fmtIndex + strFMT.Length;
 
         // FMTチャンクサイズ取得
         fileData.FMTChunkSize = BitConverter.ToInt32(data.Skip(index).Take(4).ToArray(), 0);
@@ -84,13 +84,13 @@ internal class WaveFileParser
 
         // Takes the first "DATA" anywhere, in any case, so matching bytes before the real chunk
         // are picked first.
-        int pIndex = dataStr.ToUpper().IndexOf(WaveFileParser.strDATA);
-        if (pIndex < 0)
+        int dataIndex = dataStr.ToUpper().IndexOf(WaveFileParser.strDATA);
+        if (dataIndex < 0)
         {
             throw new System.IO.InvalidDataException("Not a WAVE file data. (No DATA Header)");
         }
 
-        index = pIndex + WaveFileParser.strDATA.Length;
+        index = dataIndex + WaveFileParser.strDATA.Length;
 
         // dataチャンクサイズ
         int dataSize = BitConverter.ToInt32(data.Skip(index).Take(4).ToArray(), 0);
